@@ -15,6 +15,38 @@ namespace NormeVo
 {
     public partial class Form1 : Form
     {
+        private string extractionPath;
+
+        private string archivePath;
+
+        private string archiveFileName;
+
+        private bool hasOlmFolders;
+
+        private List<OLMFolderInfo> olmfolderInfo = new List<OLMFolderInfo>();
+
+        private List<OLMFileInfo> olmfileInfo = new List<OLMFileInfo>();
+
+        private List<clsFolderList> folderList = new List<clsFolderList>();
+
+        private SevenZipExtractor archiveExtractor;
+
+        private OlmParsing.ConversionWorker olmReader = new OlmParsing.ConversionWorker();
+
+        private bool isFolderTreeLoaded;
+
+        private List<clsMessageHeader> messageHeaders;
+
+        private List<ArchiveFileInfo> archiveFiles;
+
+        private string currentFolderPath;
+
+        private string selectedFolderPath;
+
+        private bool isSelectionPending;
+
+        private IconListManager iconManager;
+
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BrowseArchive(object sender, System.EventArgs e)
@@ -164,7 +196,7 @@ namespace NormeVo
                                 // For "Inbox\Work" the keys are "Inbox\" and then "Inbox\Work\",
                                 // so identical folder names under different parents stay distinct.
                                 childNode = childNode + Node + Character;
-                                int ImageIndex = FindTheIndex(Node, folderItem.type);
+                                int ImageIndex = GetImageIndex(Node, folderItem.type);
                                 // The search is recursive from the tree root, so a folder already
                                 // added by an earlier folderList item is reused rather than
                                 // duplicated.
@@ -209,7 +241,7 @@ namespace NormeVo
                                 if (Node != "")
                                 {
                                     childNode = childNode + Node + Character;
-                                    int ImageIndex = FindTheIndex(Node, folderItem.type);
+                                    int ImageIndex = GetImageIndex(Node, folderItem.type);
                                     TreeNode[] nodes = folderTree.Nodes.Find(childNode, true);
                                     if (nodes.Length == 0)
                                     {
@@ -252,7 +284,7 @@ namespace NormeVo
                                 if (Node != "")
                                 {
                                     childNode = childNode + Node + Character;
-                                    int ImageIndex = FindTheIndex(Node, folderItem.type);
+                                    int ImageIndex = GetImageIndex(Node, folderItem.type);
                                     TreeNode[] nodes = folderTree.Nodes.Find(childNode, true);
                                     if (nodes.Length == 0)
                                     {
@@ -292,7 +324,7 @@ namespace NormeVo
                                 if (Node != "")
                                 {
                                     childNode = childNode + Node + Character;
-                                    int ImageIndex = FindTheIndex(Node, folderItem.type);
+                                    int ImageIndex = GetImageIndex(Node, folderItem.type);
                                     TreeNode[] nodes = folderTree.Nodes.Find(childNode, true);
                                     if (nodes.Length == 0)
                                     {
@@ -332,7 +364,7 @@ namespace NormeVo
                                 if (Node != "")
                                 {
                                     childNode = childNode + Node + Character;
-                                    int ImageIndex = FindTheIndex(Node, folderItem.type);
+                                    int ImageIndex = GetImageIndex(Node, folderItem.type);
                                     TreeNode[] nodes = folderTree.Nodes.Find(childNode, true);
                                     if (nodes.Length == 0)
                                     {
@@ -373,7 +405,7 @@ namespace NormeVo
                                 if (Node != "")
                                 {
                                     childNode = childNode + Node + Character;
-                                    int ImageIndex = FindTheIndex(Node, folderItem.type);
+                                    int ImageIndex = GetImageIndex(Node, folderItem.type);
                                     TreeNode[] nodes = folderTree.Nodes.Find(childNode, true);
                                     if (nodes.Length == 0)
                                     {
@@ -717,6 +749,69 @@ namespace NormeVo
             var html = converter.ConvertRtfToHtml(rtfFile);
 
             return html;
+        }
+
+        /// <summary>
+        /// Reads the message again and shows its headers and body; each attachment is saved in
+        /// the Winmail folder, which LoadMessages clears, and listed with its file icon where the
+        /// shell can give one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void DisplayMail(clsMessageHeader hm)
+        {
+            MapiMessage msg = olmReader.ReadMessage(hm.entry, hm.entry.FileName);
+            string to = "";
+            string cc = "";
+            foreach (MapiRecipient rec in msg.Recipients)
+            {
+                string address = rec.DisplayName + " <" + rec.EmailAddress + ">; ";
+                if (rec.RecipientType == MapiRecipientType.MAPI_TO)
+                {
+                    to += address;
+                }
+                else if (rec.RecipientType == MapiRecipientType.MAPI_CC)
+                {
+                    cc += address;
+                }
+            }
+            string body = string.IsNullOrEmpty(msg.Body) ? msg.BodyHtml : msg.Body;
+            mailViewBox.Text = "From: " + msg.SenderName + " <" + msg.SenderEmailAddress + ">\r\n"
+                + "To: " + to + "\r\n"
+                + "Cc: " + cc + "\r\n"
+                + "Date: " + msg.DeliveryTime + "\r\n"
+                + "Subject: " + msg.Subject + "\r\n\r\n"
+                + (body ?? "").Replace("\r\n", "\n").Replace("\n", "\r\n");
+
+            fileListView.Items.Clear();
+            string path = extractionPath + "\\Winmail";
+            Directory.CreateDirectory(path);
+            foreach (var attachment in msg.Attachments)
+            {
+                string filePath = path + "\\" + Path.GetFileName(attachment.FileName);
+                SaveBytesToFile(filePath, attachment.BinaryData);
+                int imageIndex = -1;
+                try
+                {
+                    imageIndex = iconManager.AddFileIcon(filePath);
+                }
+                catch
+                {
+                }
+                fileListView.Items.Add(attachment.FileName, imageIndex).Tag = filePath;
+            }
+        }
+
+        /// <summary>
+        /// Opens the conversion dialog on the open archive, its folders and files, the main tree's
+        /// folder nodes (their check marks choose what is exported) and the reader.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnConvertClick(object sender, EventArgs e)
+        {
+            using (SaveData saveData = new SaveData(archivePath, olmfolderInfo, olmfileInfo, folderList, olmReader, CurrentProduct, extractionPath))
+            {
+                saveData.ShowDialog(this);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

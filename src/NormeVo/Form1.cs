@@ -17,6 +17,21 @@ namespace NormeVo
     public partial class Form1 : Form 
     {
         /// <summary>
+        /// The product name that the evaluation dialog reads when it is built.
+        /// </summary>
+        public static string PdName = new Product().pd_title;
+
+        public Product CurrentProduct = new Product();
+
+        [DllImport("kernel32", SetLastError = true)]
+        private static extern IntPtr LoadLibrary(string lpFileName);
+
+        [DllImport("kernel32", CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
+        private static extern IntPtr GetProcAddress(IntPtr hModule, string procName);
+
+        private delegate bool IsWow64Delegate([In] IntPtr handle, [Out] out bool isWow64Process);
+
+        /// <summary>
         /// Uses Encoding.Unicode for the plaintext bytes, so DecryptString must decode with the
         /// same encoding or the text comes back garbled.
         /// </summary>
@@ -142,6 +157,34 @@ namespace NormeVo
             // ShowDialog blocks here until the evaluation dialog closes, and closeForm is then
             // raised from its FormClosed.
             resultDlg.ShowDialog();
+        }
+
+        /// <summary>
+        /// Continue and Exit both close the evaluation dialog; Exit has already ended the program,
+        /// so here the trial goes on with the main window.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void closeForm(object sender, FormClosedEventArgs e)
+        {
+            this.Activate();
+        }
+
+        /// <summary>
+        /// The three columns show each message header's sender, date and subject.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void listSetup()
+        {
+            firstColumn.AspectName = "szFrom";
+            secondColumn.AspectName = "szDate";
+            thirdColumn.AspectName = "szSubject";
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void treeViewSetup()
+        {
+            folderTree.CheckBoxes = true;
+            folderTree.ImageList = folderImageList;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -733,6 +776,15 @@ namespace NormeVo
             }
 
             return folderType;
+        }
+
+        /// <summary>
+        /// The decrypted licence value is the licence XML itself.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static string GetLicenseText(string decryptedText)
+        {
+            return decryptedText;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Aspose.Email.Storage.Pst;
 using OlmParsing;
 using SevenZip;
+using Mime = MimeKit.MimeMessage;
 
 namespace NormeVo
 {
@@ -95,7 +98,7 @@ namespace NormeVo
 
         private DateTimePicker fromPicker;
 
-        private DateTimePicker toPicker;
+        private DateTimePicker dateTimePicker1;
 
         private RadioButton attachmentsRadio;
 
@@ -164,9 +167,9 @@ namespace NormeVo
 
         private List<clsFolderList> folderLists;
 
-        private Product currentProduct;
+        private Product ProductInfo;
 
-        private List<OLMFolderInfo> olmFolders;
+        private List<OLMFolderInfo> olmfolderInfo;
 
         private List<OLMFileInfo> olmFiles;
 
@@ -175,7 +178,161 @@ namespace NormeVo
         /// </summary>
         private SevenZipExtractor archiveExtractor;
 
-        private string archivePath;
+        private string SourceOLMPath;
+
+        /// <summary>
+        /// The work folder: the archive's extraction folder, where the MBOX branch keeps its
+        /// temporary EML files.
+        /// </summary>
+        private string tempPath;
+
+        /// <summary>
+        /// Anything but "full" is a trial, which exports at most 30 items a folder.
+        /// </summary>
+        private string SoftwareAs = "trial";
+
+        /// <summary>
+        /// The PST's store name: the archive's name.
+        /// </summary>
+        private string DestinationStoreName
+        {
+            get { return Path.GetFileNameWithoutExtension(SourceOLMPath); }
+        }
+
+        /// <summary>
+        /// A folder is exported when its node is checked in the main window's tree.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool checkInclude(string treeNodePath)
+        {
+            foreach (clsFolderList folder in folderLists)
+            {
+                if (folder.FullPath == treeNodePath)
+                {
+                    return folder.TreeNode.Checked;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The folder's entries, by exact match of the folder path, as the main window lists them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private List<ArchiveFileInfo> processingFolder(string folderPath)
+        {
+            List<ArchiveFileInfo> entries = new List<ArchiveFileInfo>();
+            foreach (OLMFileInfo file in olmFiles)
+            {
+                if (file.FolderPath == folderPath)
+                {
+                    entries.Add(file.entry);
+                }
+            }
+            return entries;
+        }
+
+        /// <summary>
+        /// True when the date's day lies from the range's start to its end, both days included.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool checkMessageDateBetweenDates(DateTime date, DateTime endDate, DateTime startDate)
+        {
+            return date.Date >= startDate.Date && date.Date <= endDate.Date;
+        }
+
+        /// <summary>
+        /// A folder's tree path as a relative output path, each part a valid file name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string folderPathConvert(string folderTreePath)
+        {
+            string[] parts = folderTreePath.Split('\\', '/');
+            for (int i = 0; i < parts.Length; i++)
+            {
+                parts[i] = string.Concat(parts[i].Split(Path.GetInvalidFileNameChars()));
+            }
+            return string.Join("\\", parts);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string getPSTPath(string folderPath)
+        {
+            return Path.Combine(folderPath, DestinationStoreName + ".pst");
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string getNSFDestinationPath(string folderPath, bool addressBook)
+        {
+            return Path.Combine(folderPath, DestinationStoreName + (addressBook ? "_Contacts.nsf" : ".nsf"));
+        }
+
+        /// <summary>
+        /// Creates the PST with one top folder named after the store; the exported folders go
+        /// beneath it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CreatePST(string pstPath, string storeName)
+        {
+            targetStorage = PersonalStorage.Create(pstPath);
+            mailboxName = storeName;
+            targetStorage.RootFolder.AddSubFolder(mailboxName);
+        }
+
+        /// <summary>
+        /// Adds each part of the folder path beneath the folder at parentPath ("" for the top
+        /// folder), keeping the parts that already exist.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void AddFolder(string folderPath, string parentPath)
+        {
+            FolderInfo folder = GetFolderInfo(parentPath);
+            foreach (string part in folderPath.Split('\\', '/'))
+            {
+                if (part != "")
+                {
+                    folder = folder.AddSubFolder(part);
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private FolderInfo GetFolderInfo(string folderPath)
+        {
+            FolderInfo folder = targetStorage.RootFolder.GetSubFolder(mailboxName);
+            foreach (string part in folderPath.Split('\\', '/'))
+            {
+                if (part != "" && folder != null)
+                {
+                    folder = folder.GetSubFolder(part);
+                }
+            }
+            return folder;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ReleaseStore()
+        {
+            if (targetStorage != null)
+            {
+                targetStorage.Dispose();
+                targetStorage = null;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool ByteArrayToFile(string fileName, byte[] byteArray)
+        {
+            try
+            {
+                File.WriteAllBytes(fileName, byteArray);
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
 
         /// <summary>
         /// This attribute stops the JIT from inlining Dispose into its callers; it does not change

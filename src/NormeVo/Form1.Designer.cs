@@ -1,0 +1,159 @@
+namespace NormeVo
+{
+    using System.Drawing;
+    using System.Windows.Forms;
+
+    public partial class Form1
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        private Panel topPanel;
+        private Button openButton;
+        private Button convertButton;
+        private Label label2;
+        private Panel leftPanel;
+        private TreeView folderTree;
+        private OutlookStyleControls.OutlookBar outlookBar;
+        private ImageList folderImageList;
+        private BrightIdeasSoftware.ObjectListView messageListView;
+        private BrightIdeasSoftware.OLVColumn firstColumn;
+        private BrightIdeasSoftware.OLVColumn secondColumn;
+        private BrightIdeasSoftware.OLVColumn thirdColumn;
+        private TextBox mailViewBox;
+        private ListView fileListView;
+        private ImageList smallIconList;
+        private ImageList largeIconList;
+        private Panel loadingPanel;
+        private MRG.Controls.UI.LoadingCircle loadingCircle;
+        private Label loadingLabel;
+        private StatusStrip statusStrip;
+        private ToolStripStatusLabel statusLabel;
+        private ToolStripStatusLabel statusLabel2;
+        private ToolStripProgressBar progressBar;
+
+        /// <summary>
+        /// Builds the window; the splash shown by the launcher closes once it is done.
+        /// </summary>
+        public Form1()
+        {
+            InitializeComponent();
+            Splasher.Close();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            this.topPanel = new Panel();
+            this.openButton = new Button();
+            this.convertButton = new Button();
+            this.label2 = new Label();
+            this.leftPanel = new Panel();
+            this.folderTree = new TreeView();
+            this.outlookBar = new OutlookStyleControls.OutlookBar();
+            this.folderImageList = new ImageList(this.components);
+            this.messageListView = new BrightIdeasSoftware.ObjectListView();
+            this.firstColumn = new BrightIdeasSoftware.OLVColumn();
+            this.secondColumn = new BrightIdeasSoftware.OLVColumn();
+            this.thirdColumn = new BrightIdeasSoftware.OLVColumn();
+            this.mailViewBox = new TextBox();
+            this.fileListView = new ListView();
+            this.smallIconList = new ImageList(this.components);
+            this.largeIconList = new ImageList(this.components);
+            this.loadingPanel = new Panel();
+            this.loadingCircle = new MRG.Controls.UI.LoadingCircle();
+            this.loadingLabel = new Label();
+            this.statusStrip = new StatusStrip();
+            this.statusLabel = new ToolStripStatusLabel();
+            this.statusLabel2 = new ToolStripStatusLabel();
+            this.progressBar = new ToolStripProgressBar();
+            this.SuspendLayout();
+            // topPanel
+            this.topPanel.Controls.Add(this.openButton);
+            this.topPanel.Controls.Add(this.convertButton);
+            this.topPanel.Controls.Add(this.label2);
+            this.topPanel.Dock = DockStyle.Top;
+            this.topPanel.Height = 40;
+            this.openButton.Location = new Point(8, 8);
+            this.openButton.Size = new Size(90, 26);
+            this.openButton.Text = "Open";
+            this.openButton.Click += new System.EventHandler(this.BrowseArchive);
+            this.convertButton.Location = new Point(106, 8);
+            this.convertButton.Size = new Size(90, 26);
+            this.convertButton.Text = "Convert";
+            this.convertButton.Click += new System.EventHandler(this.OnConvertClick);
+            this.label2.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            this.label2.Cursor = Cursors.Hand;
+            this.label2.Location = new Point(900, 12);
+            this.label2.Size = new Size(50, 20);
+            this.label2.Text = "Close";
+            this.label2.Click += new System.EventHandler(this.label2_Click);
+            // leftPanel: the folder tree above the Outlook bar
+            this.folderTree.Dock = DockStyle.Fill;
+            this.folderTree.HideSelection = false;
+            this.folderTree.AfterCheck += new TreeViewEventHandler(this.OnFolderNodeChecked);
+            this.folderTree.AfterSelect += new TreeViewEventHandler(this.OnFolderSelected);
+            this.outlookBar.Dock = DockStyle.Bottom;
+            this.outlookBar.Height = 6 * 32;
+            foreach (string buttonText in new[] { "Mail", "Contacts", "Calendar", "Journal", "Tasks", "Notes" })
+            {
+                this.outlookBar.Buttons.Add(new OutlookStyleControls.OutlookBarButton(buttonText));
+            }
+            this.outlookBar.ButtonClicked += new OutlookStyleControls.OutlookBar.ButtonClickEventHandler(this.OnOutlookBarButtonClick);
+            this.leftPanel.Controls.Add(this.folderTree);
+            this.leftPanel.Controls.Add(this.outlookBar);
+            this.leftPanel.Dock = DockStyle.Left;
+            this.leftPanel.Width = 280;
+            // messageListView, the shown message and its attachments
+            this.messageListView.Columns.AddRange(new ColumnHeader[] { this.firstColumn, this.secondColumn, this.thirdColumn });
+            this.messageListView.Dock = DockStyle.Top;
+            this.messageListView.Height = 220;
+            this.messageListView.SelectedIndexChanged += new System.EventHandler(this.OnMessageSelected);
+            this.firstColumn.Width = 220;
+            this.secondColumn.Width = 140;
+            this.thirdColumn.Width = 300;
+            this.mailViewBox.Dock = DockStyle.Fill;
+            this.mailViewBox.Multiline = true;
+            this.mailViewBox.ReadOnly = true;
+            this.mailViewBox.ScrollBars = ScrollBars.Both;
+            this.fileListView.Dock = DockStyle.Bottom;
+            this.fileListView.Height = 90;
+            this.fileListView.View = View.List;
+            // loadingPanel, shown while a load runs
+            this.loadingCircle.Location = new Point(10, 10);
+            this.loadingCircle.Size = new Size(40, 40);
+            this.loadingLabel.Location = new Point(60, 20);
+            this.loadingLabel.Size = new Size(300, 20);
+            this.loadingPanel.BorderStyle = BorderStyle.FixedSingle;
+            this.loadingPanel.Controls.Add(this.loadingCircle);
+            this.loadingPanel.Controls.Add(this.loadingLabel);
+            this.loadingPanel.Location = new Point(400, 250);
+            this.loadingPanel.Size = new Size(380, 62);
+            this.loadingPanel.Visible = false;
+            // statusStrip
+            this.statusStrip.Items.AddRange(new ToolStripItem[] { this.statusLabel2, this.progressBar, this.statusLabel });
+            // Form1
+            this.ClientSize = new Size(960, 640);
+            this.Controls.Add(this.loadingPanel);
+            this.Controls.Add(this.mailViewBox);
+            this.Controls.Add(this.fileListView);
+            this.Controls.Add(this.messageListView);
+            this.Controls.Add(this.leftPanel);
+            this.Controls.Add(this.topPanel);
+            this.Controls.Add(this.statusStrip);
+            this.StartPosition = FormStartPosition.CenterScreen;
+            this.Text = PdName;
+            this.Load += new System.EventHandler(this.OnFormLoad);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the MarkupConverter library (not served by NuGet): RTF to HTML is handed on to
+// the RtfPipe package.
+namespace MarkupConverter
+{
+    public class MarkupConverter1
+    {
+        public string ConvertRtfToHtml(string rtfText)
+        {
+            return RtfPipe.Rtf.ToHtml(rtfText);
+        }
+    }
+}
