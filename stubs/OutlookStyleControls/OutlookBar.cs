@@ -37,7 +37,7 @@ namespace OutlookStyleControls
                     e.Graphics.FillRectangle(brush, row);
                 }
                 e.Graphics.DrawRectangle(SystemPens.ControlDark, row);
-                TextRenderer.DrawText(e.Graphics, Buttons[i].Text, Font, row, fore, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+                TextRenderer.DrawText(e.Graphics, Buttons[i].Text, Font, new Rectangle(row.X + 6, row.Y, row.Width - 6, row.Height), fore, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
             }
         }
 
@@ -45,7 +45,7 @@ namespace OutlookStyleControls
         {
             base.OnMouseClick(e);
             int index = e.Y / ButtonHeight;
-            if (e.Y >= 0 && index < Buttons.Count)
+            if (index < Buttons.Count)
             {
                 selectedButton = Buttons[index];
                 Invalidate();

@@ -45,17 +45,7 @@ namespace SevenZip
             Directory.CreateDirectory(directory);
             using (IReader reader = ReaderFactory.Open(archiveFullName))
             {
-                while (reader.MoveToNextEntry())
-                {
-                    if (reader.Entry.IsDirectory)
-                    {
-                        Directory.CreateDirectory(Path.Combine(directory, WindowsName(reader.Entry.Key).Replace('\\', Path.DirectorySeparatorChar)));
-                    }
-                    else
-                    {
-                        reader.WriteEntryToDirectory(directory, new ExtractionOptions { ExtractFullPath = true, Overwrite = true });
-                    }
-                }
+                reader.WriteAllToDirectory(directory, new ExtractionOptions { ExtractFullPath = true, Overwrite = true });
             }
         }
 
