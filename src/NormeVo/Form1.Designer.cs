@@ -90,10 +90,10 @@ namespace NormeVo
             this.convertButton.Size = new Size(90, 26);
             this.convertButton.Text = "Convert";
             this.convertButton.Click += new System.EventHandler(this.OnConvertClick);
-            this.label2.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.label2.Cursor = Cursors.Hand;
-            this.label2.Location = new Point(900, 12);
-            this.label2.Size = new Size(50, 20);
+            this.label2.Dock = DockStyle.Right;
+            this.label2.TextAlign = ContentAlignment.MiddleCenter;
+            this.label2.Width = 60;
             this.label2.Text = "Close";
             this.label2.Click += new System.EventHandler(this.label2_Click);
             // leftPanel: the folder tree above the Outlook bar
@@ -117,8 +117,11 @@ namespace NormeVo
             this.messageListView.Dock = DockStyle.Top;
             this.messageListView.Height = 220;
             this.messageListView.SelectedIndexChanged += new System.EventHandler(this.OnMessageSelected);
+            this.firstColumn.Text = "To/From";
             this.firstColumn.Width = 220;
+            this.secondColumn.Text = "Date";
             this.secondColumn.Width = 140;
+            this.thirdColumn.Text = "Subject";
             this.thirdColumn.Width = 300;
             this.mailViewBox.Dock = DockStyle.Fill;
             this.mailViewBox.Multiline = true;
