@@ -157,6 +157,12 @@ namespace NormeVo
             // ShowDialog blocks here until the evaluation dialog closes, and closeForm is then
             // raised from its FormClosed.
             resultDlg.ShowDialog();
+            // Under Mono, the dialog's Exit disposes this window without raising its closing
+            // events, and the main loop then never ends, so the program ends here.
+            if (IsDisposed)
+            {
+                Environment.Exit(0);
+            }
         }
 
         /// <summary>

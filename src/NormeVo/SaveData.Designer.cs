@@ -109,8 +109,8 @@ namespace NormeVo
             for (int i = 0; i < formatRadios.Length; i++)
             {
                 formatRadios[i].Text = formatTexts[i];
-                formatRadios[i].Location = new Point(12 + (i / 5) * 300, 22 + (i % 5) * 26);
-                formatRadios[i].Size = new Size(295, 24);
+                formatRadios[i].Location = new Point(12 + (i / 5) * 350, 22 + (i % 5) * 26);
+                formatRadios[i].Size = new Size(345, 24);
                 formatRadios[i].CheckedChanged += new EventHandler(this.OnFormatChecked);
                 this.optionsGroup.Controls.Add(formatRadios[i]);
             }
@@ -123,14 +123,14 @@ namespace NormeVo
             this.formatCombo.SelectedIndex = 0;
             this.formatCombo.Location = new Point(116, 156);
             this.formatCombo.Size = new Size(60, 24);
-            this.overwriteCheck.Location = new Point(312, 158);
+            this.overwriteCheck.Location = new Point(362, 158);
             this.overwriteCheck.Size = new Size(280, 24);
             this.overwriteCheck.Text = "MBOX: one file for all folders";
             this.optionsGroup.Controls.Add(this.formatLabel);
             this.optionsGroup.Controls.Add(this.formatCombo);
             this.optionsGroup.Controls.Add(this.overwriteCheck);
             this.optionsGroup.Location = new Point(12, 12);
-            this.optionsGroup.Size = new Size(616, 192);
+            this.optionsGroup.Size = new Size(696, 192);
             this.optionsGroup.Text = "Output format";
             // filterGroup: the date range, from its start to its end
             this.dateRangeCheck.Location = new Point(12, 24);
@@ -140,47 +140,47 @@ namespace NormeVo
             this.fromLabel.Size = new Size(40, 20);
             this.fromLabel.Text = "From";
             this.fromPicker.Location = new Point(192, 24);
-            this.fromPicker.Size = new Size(170, 24);
-            this.toLabel.Location = new Point(372, 28);
+            this.fromPicker.Size = new Size(220, 24);
+            this.toLabel.Location = new Point(422, 28);
             this.toLabel.Size = new Size(30, 20);
             this.toLabel.Text = "To";
-            this.dateTimePicker1.Location = new Point(404, 24);
-            this.dateTimePicker1.Size = new Size(170, 24);
+            this.dateTimePicker1.Location = new Point(454, 24);
+            this.dateTimePicker1.Size = new Size(220, 24);
             this.filterGroup.Controls.Add(this.dateRangeCheck);
             this.filterGroup.Controls.Add(this.fromLabel);
             this.filterGroup.Controls.Add(this.fromPicker);
             this.filterGroup.Controls.Add(this.toLabel);
             this.filterGroup.Controls.Add(this.dateTimePicker1);
             this.filterGroup.Location = new Point(12, 210);
-            this.filterGroup.Size = new Size(616, 60);
+            this.filterGroup.Size = new Size(696, 60);
             this.filterGroup.Text = "Date range";
             // outputGroup: the output folder
             this.sourceTextBox.Location = new Point(12, 24);
             this.sourceTextBox.ReadOnly = true;
-            this.sourceTextBox.Size = new Size(480, 24);
-            this.browseButton.Location = new Point(500, 22);
+            this.sourceTextBox.Size = new Size(560, 24);
+            this.browseButton.Location = new Point(580, 22);
             this.browseButton.Size = new Size(100, 26);
             this.browseButton.Text = "Browse...";
             this.browseButton.Click += new EventHandler(this.OnBrowseClick);
             this.outputGroup.Controls.Add(this.sourceTextBox);
             this.outputGroup.Controls.Add(this.browseButton);
             this.outputGroup.Location = new Point(12, 276);
-            this.outputGroup.Size = new Size(616, 60);
+            this.outputGroup.Size = new Size(696, 60);
             this.outputGroup.Text = "Output folder";
             // the checked folders, progress and buttons
             this.folderTree.Location = new Point(12, 344);
-            this.folderTree.Size = new Size(616, 110);
+            this.folderTree.Size = new Size(696, 110);
             this.conversionProgress.Location = new Point(12, 462);
-            this.conversionProgress.Size = new Size(616, 16);
+            this.conversionProgress.Size = new Size(696, 16);
             this.statusLabel.Location = new Point(12, 484);
-            this.statusLabel.Size = new Size(616, 20);
+            this.statusLabel.Size = new Size(696, 20);
             this.helpLink.Location = new Point(12, 506);
             this.helpLink.Size = new Size(400, 20);
-            this.convertButton.Location = new Point(436, 530);
+            this.convertButton.Location = new Point(516, 530);
             this.convertButton.Size = new Size(90, 28);
             this.convertButton.Text = "Convert";
             this.convertButton.Click += new EventHandler(this.OnConvertClick);
-            this.cancelButton.Location = new Point(538, 530);
+            this.cancelButton.Location = new Point(618, 530);
             this.cancelButton.Size = new Size(90, 28);
             this.cancelButton.Text = "Cancel";
             this.cancelButton.Click += (sender, e) => this.Close();
@@ -193,11 +193,11 @@ namespace NormeVo
             this.loadingPanel.BorderStyle = BorderStyle.FixedSingle;
             this.loadingPanel.Controls.Add(this.loadingCircle);
             this.loadingPanel.Controls.Add(this.loadingLabel);
-            this.loadingPanel.Location = new Point(170, 370);
+            this.loadingPanel.Location = new Point(210, 370);
             this.loadingPanel.Size = new Size(300, 62);
             this.loadingPanel.Visible = false;
             // SaveData
-            this.ClientSize = new Size(640, 570);
+            this.ClientSize = new Size(720, 570);
             this.Controls.Add(this.loadingPanel);
             this.Controls.Add(this.optionsGroup);
             this.Controls.Add(this.filterGroup);
