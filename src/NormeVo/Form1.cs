@@ -166,8 +166,7 @@ namespace NormeVo
         }
 
         /// <summary>
-        /// Continue and Exit both close the evaluation dialog; Exit has already ended the program,
-        /// so here the trial goes on with the main window.
+        /// Continue closes the evaluation dialog and the trial goes on with the main window.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void closeForm(object sender, FormClosedEventArgs e)
