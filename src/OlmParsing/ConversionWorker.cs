@@ -102,7 +102,7 @@ namespace OlmParsing
             return date;
         }
 
-        private static IEnumerable<XElement> Addresses(XElement item, string name)
+        private static IEnumerable<XElement> Children(XElement item, string name)
         {
             XElement element = item.Element(name);
             return element == null ? Enumerable.Empty<XElement>() : element.Elements();
@@ -123,7 +123,7 @@ namespace OlmParsing
             message.Body = Text(item, "OPFMessageCopyBody");
             message.BodyHtml = Text(item, "OPFMessageCopyHTMLBody");
             message.BodyType = message.BodyHtml != "" ? BodyContentType.Html : BodyContentType.PlainText;
-            foreach (XElement sender in Addresses(item, "OPFMessageCopySenderAddress"))
+            foreach (XElement sender in Children(item, "OPFMessageCopySenderAddress"))
             {
                 message.SenderName = Attribute(sender, "OPFContactEmailAddressName");
                 message.SenderEmailAddress = Attribute(sender, "OPFContactEmailAddressAddress");
@@ -131,7 +131,7 @@ namespace OlmParsing
             AddRecipients(message, item, "OPFMessageCopyToAddresses", MapiRecipientType.MAPI_TO);
             AddRecipients(message, item, "OPFMessageCopyCCAddresses", MapiRecipientType.MAPI_CC);
             AddRecipients(message, item, "OPFMessageCopyBCCAddresses", MapiRecipientType.MAPI_BCC);
-            foreach (XElement attachment in Addresses(item, "OPFMessageCopyAttachmentList"))
+            foreach (XElement attachment in Children(item, "OPFMessageCopyAttachmentList"))
             {
                 MapiAttachment mapiAttachment = new MapiAttachment();
                 mapiAttachment.FileName = Attribute(attachment, "OPFAttachmentName");
@@ -143,7 +143,7 @@ namespace OlmParsing
 
         private static void AddRecipients(MapiMessage message, XElement item, string name, MapiRecipientType type)
         {
-            foreach (XElement address in Addresses(item, name))
+            foreach (XElement address in Children(item, name))
             {
                 MapiRecipient recipient = new MapiRecipient();
                 recipient.DisplayName = Attribute(address, "OPFContactEmailAddressName");
