@@ -1,11 +1,12 @@
 // Stand-in for SevenZipSharp's SevenZipExtractor, which no registry serves: SharpCompress reads
-// the archive (tar, gzip-compressed tar opened as the tar it holds, zip) and writes its files.
+// the archive and writes its files. As with 7-Zip, a gzip file is an archive of its one member
+// (the .tar it holds, not that tar's entries); a tar or a zip lists its own entries.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using SharpCompress.Archives;
 using SharpCompress.Common;
-using SharpCompress.Readers;
 
 namespace SevenZip
 {
@@ -27,11 +28,11 @@ namespace SevenZip
                 if (archiveFileData == null)
                 {
                     List<ArchiveFileInfo> entries = new List<ArchiveFileInfo>();
-                    using (IReader reader = ReaderFactory.Open(archiveFullName))
+                    using (IArchive archive = ArchiveFactory.Open(archiveFullName))
                     {
-                        while (reader.MoveToNextEntry())
+                        foreach (IArchiveEntry entry in archive.Entries)
                         {
-                            entries.Add(new ArchiveFileInfo { FileName = WindowsName(reader.Entry.Key), IsDirectory = reader.Entry.IsDirectory });
+                            entries.Add(new ArchiveFileInfo { FileName = WindowsName(entry.Key), IsDirectory = entry.IsDirectory });
                         }
                     }
                     archiveFileData = entries.AsReadOnly();
@@ -43,9 +44,9 @@ namespace SevenZip
         public void ExtractArchive(string directory)
         {
             Directory.CreateDirectory(directory);
-            using (IReader reader = ReaderFactory.Open(archiveFullName))
+            using (IArchive archive = ArchiveFactory.Open(archiveFullName))
             {
-                reader.WriteAllToDirectory(directory, new ExtractionOptions { ExtractFullPath = true, Overwrite = true });
+                archive.WriteToDirectory(directory, new ExtractionOptions { ExtractFullPath = true, Overwrite = true });
             }
         }
 

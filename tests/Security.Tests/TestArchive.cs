@@ -80,7 +80,7 @@ namespace Security.Tests
         }
 
         /// <summary>
-        /// Writes the items into an inner tar, and that tar into a gzip-compressed tar: the .olm.
+        /// Writes the items into a tar, and the .olm as the gzip of that tar, its member named Archive.tar.
         /// </summary>
         public static string Build(Dictionary<string, string> items)
         {
@@ -94,7 +94,7 @@ namespace Security.Tests
             }
             string olmPath = Path.Combine(NewFolder(), "Archive.olm");
             using (FileStream file = File.Create(olmPath))
-            using (IWriter writer = WriterFactory.Open(file, ArchiveType.Tar, new WriterOptions(CompressionType.GZip)))
+            using (IWriter writer = WriterFactory.Open(file, ArchiveType.GZip, new WriterOptions(CompressionType.GZip)))
             {
                 writer.Write("Archive.tar", new MemoryStream(inner.ToArray()), DateTime.Now);
             }
