@@ -498,8 +498,8 @@ namespace NormeVo
 
         /// <summary>
         /// Runs on a BackgroundWorker thread when started from OnFolderSelected, so every control
-        /// access is routed through Invoke when InvokeRequired is true. The else branch also clears
-        /// the list and shows the loading panel, which the Invoke branch does not do.
+        /// access is routed through Invoke when InvokeRequired is true. Both branches clear the
+        /// list and show the loading panel.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void LoadMessages(object sender, DoWorkEventArgs e)
@@ -511,6 +511,9 @@ namespace NormeVo
                    delegate ()
                    {
                        folderTree.Enabled = false;
+                       messageListView.ClearObjects();
+                       loadingPanel.Visible = true;
+                       loadingCircle.Active = true;
                    }));
             }
             else

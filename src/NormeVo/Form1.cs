@@ -724,7 +724,8 @@ namespace NormeVo
 
         /// <summary>
         /// Returns the item type used for a folder: "IPM.Note" for Notes folders, "IPM.Contact" for
-        /// Contacts, and "MailItem" for everything else, including calendar and task folders.
+        /// Contacts, "CalendarItem" for Calendar, "TaskItem" for Tasks, and "MailItem" for
+        /// everything else.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string GetItemType(string subPath)
@@ -749,7 +750,7 @@ namespace NormeVo
             }
             else if (subPath == "Calendar")
             {
-                folderType = "MailItem";
+                folderType = "CalendarItem";
             }
             else if (subPath == "Archive/Calendar")
             {
@@ -757,9 +758,9 @@ namespace NormeVo
             }
             else if (subPath == "Tasks")
             {
-                folderType = "MailItem";
+                folderType = "TaskItem";
             }
-            else if (subPath == "Inbox/Notes" || subPath == @"Inbox\Notes" || subPath.Contains(@"Notes\") || subPath.Contains(@"Notes/"))
+            else if (subPath == "Notes" || subPath == "Inbox/Notes" || subPath == @"Inbox\Notes" || subPath.Contains(@"Notes\") || subPath.Contains(@"Notes/"))
             {
                 folderType = "IPM.Note";
             }

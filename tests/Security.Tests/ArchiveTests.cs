@@ -31,6 +31,20 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void ASecondFolderListsOnlyItsOwnItems()
+        {
+            Form1 form = Open(Build(StandardItems()));
+            var list = (BrightIdeasSoftware.ObjectListView)Get(form, "messageListView");
+            Tree(form).SelectedNode = Node(form, "Inbox");
+            Pump(() => list.Items.Count > 0 && Tree(form).Enabled);
+            Tree(form).SelectedNode = Node(form, "Sent Items");
+            Pump(() => list.Items.Cast<ListViewItem>().Any(row => row.SubItems[2].Text == "Sent note 2") && Tree(form).Enabled);
+            ListViewItem only = Assert.Single(list.Items.Cast<ListViewItem>());
+            Assert.Equal("Sent note 2", only.SubItems[2].Text);
+            form.Close();
+        }
+
+        [Fact]
         public void CheckingAFolderSetsItsSubfolders()
         {
             Form1 form = Open(Build(StandardItems()));
@@ -43,11 +57,13 @@ namespace Security.Tests
             form.Close();
         }
 
-        [Fact]
-        public void ContactsButtonKeepsOnlyContactFolders()
+        [Theory]
+        [InlineData(1, "Contacts", "Calendar")]
+        [InlineData(2, "Calendar", "Contacts")]
+        public void CategoryButtonKeepsOnlyItsFolders(int button, string kept, string left)
         {
             Form1 form = Open(Build(StandardItems()));
-            StartTests.ClickBarButton((OutlookStyleControls.OutlookBar)Get(form, "outlookBar"), 1);
+            StartTests.ClickBarButton((OutlookStyleControls.OutlookBar)Get(form, "outlookBar"), button);
             List<string> names = new List<string>();
             Action<TreeNodeCollection> walk = null;
             walk = nodes =>
@@ -59,9 +75,9 @@ namespace Security.Tests
                 }
             };
             walk(Tree(form).Nodes[0].Nodes);
-            Assert.Contains("Contacts", names);
+            Assert.Contains(kept, names);
             Assert.DoesNotContain("Inbox", names);
-            Assert.DoesNotContain("Calendar", names);
+            Assert.DoesNotContain(left, names);
             form.Close();
         }
 
