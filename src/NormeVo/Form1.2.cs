@@ -579,15 +579,14 @@ namespace NormeVo
                         catch (Exception ex)
                         { }
                     }
+                    // Subfolders go with the folder; a file that cannot be deleted leaves the
+                    // folder in place and the messages are still listed.
+                    Directory.Delete(path, true);
                 }
                 catch
                 {
 
                 }
-                // Directory.Delete without the recursive flag throws if any file above could not
-                // be deleted or if a subfolder exists. That exception is not caught here, so it
-                // ends the worker before any message is listed.
-                Directory.Delete(path);
             }
 
             foreach (ArchiveFileInfo archiveEntry in archiveFiles)
@@ -599,9 +598,16 @@ namespace NormeVo
                 bool isRead = false;
 
                 // This is called once per archive entry, so the load time grows with the number of
-                // messages in the folder. An exception from one entry is not caught and stops the
-                // whole loop.
-                MapiMessage msg = olmReader.ReadMessage(archiveEntry, archiveEntry.FileName);
+                // messages in the folder. An entry that cannot be read is left out of the list.
+                MapiMessage msg;
+                try
+                {
+                    msg = olmReader.ReadMessage(archiveEntry, archiveEntry.FileName);
+                }
+                catch
+                {
+                    continue;
+                }
 
                 objMessageHeader.entry = archiveEntry;
                 objMessageHeader.Att = false;
@@ -615,7 +621,7 @@ namespace NormeVo
                 // A null or empty address leaves senderText as the bare SenderName.
                 if (msg.SenderEmailAddress != "" && msg.SenderEmailAddress != null)
                 {
-                    senderText = senderText + "&lt;" + msg.SenderEmailAddress + "&gt;";
+                    senderText = senderText + " <" + msg.SenderEmailAddress + ">";
                 }
 
                 objMessageHeader.szTYPE = msg.MessageClass;
@@ -731,11 +737,12 @@ namespace NormeVo
         {
             try
             {
-                // FileMode.Create overwrites an existing file. If Write throws, the stream is
-                // never closed, and the method returns false after logging to the console.
-                FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write);
-                fs.Write(target, 0, target.Length);
-                fs.Close();
+                // FileMode.Create overwrites an existing file. If Write throws, the stream is still
+                // closed, and the method returns false after logging to the console.
+                using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write))
+                {
+                    fs.Write(target, 0, target.Length);
+                }
                 return true;
             }
             catch (Exception ex)

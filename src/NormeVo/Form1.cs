@@ -207,6 +207,7 @@ namespace NormeVo
         private void OnLoadArchiveWork(object sender, DoWorkEventArgs e)
         {
             TreeNode node = null;
+            bool loaded = false;
             if (File.Exists(archivePath))
             {
                 try
@@ -236,17 +237,19 @@ namespace NormeVo
                 try
                 {
                     // The licence is set before LoadOlmArchive so the mail library is licensed
-                    // before any processing. A failure in either is swallowed and the UI reset
+                    // before any processing. A failure in either is reported and the UI reset
                     // below still runs.
                     ApplyLicense();
                     LoadOlmArchive(archivePath, node);
+                    loaded = true;
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, CurrentProduct.pd_title);
                 }
             }
             // Resets the progress and loading indicators whether loading succeeded, failed or the
-            // file was missing.
+            // file was missing; success is announced only when the archive was loaded.
             try
             {
                 if (folderTree.InvokeRequired)
@@ -273,7 +276,10 @@ namespace NormeVo
             }
             catch { }
            
-            MessageBox.Show("Successfully operation completed", CurrentProduct.pd_title);
+            if (loaded)
+            {
+                MessageBox.Show("Successfully operation completed", CurrentProduct.pd_title);
+            }
         }
 
         /// <summary>
@@ -375,9 +381,10 @@ namespace NormeVo
                 // Memory Fix
                 if (archiveExtractor != null)
                 {
-                    // Releases the inner tar extractor from a previous load before a new one
-                    // replaces it.
+                    // Releases the inner tar extractor from a previous load, so that a load that
+                    // finds no tar does not go on with the released one.
                     archiveExtractor.Dispose();
+                    archiveExtractor = null;
                 }
                 // Dll Path
                 string dllPath = Path.GetDirectoryName(Application.ExecutablePath);
@@ -396,9 +403,11 @@ namespace NormeVo
                     }
                     catch { }
                 }
-                var olmExtractor = new SevenZipExtractor(filename);
-                // Extract To Outlook Folder
-                olmExtractor.ExtractArchive(extractionPath);
+                using (var olmExtractor = new SevenZipExtractor(filename))
+                {
+                    // Extract To Outlook Folder
+                    olmExtractor.ExtractArchive(extractionPath);
+                }
                
                 // Second Archive Extract
                 DirectoryInfo di = new DirectoryInfo(extractionPath);
@@ -406,18 +415,18 @@ namespace NormeVo
                 foreach (FileInfo file in tarfiles)
                 {
                     // Only files directly in the extraction folder are checked. If several match,
-                    // the last one wins and becomes archiveExtractor.
+                    // the last one wins and becomes archiveExtractor; the ones before it are released.
                     if (file.Extension.ToLower().Contains(".tar"))
                     {
+                        if (archiveExtractor != null) archiveExtractor.Dispose();
                         archiveExtractor = new SevenZipExtractor(file.FullName);
                     }
                 }
-                olmExtractor.Dispose();
             }
             catch (Exception e)
             {
-                // Extraction errors are shown in the status label instead of being raised, leaving
-                // archiveExtractor as it was.
+                // Extraction errors are shown in the status label and raised to the caller, which
+                // reports them.
                 if (folderTree.InvokeRequired)
                 {
                     folderTree.Invoke((MethodInvoker)delegate
@@ -429,6 +438,7 @@ namespace NormeVo
                 {
                     statusLabel.Text = e.Message;
                 }
+                throw;
             }
         }
 
@@ -532,7 +542,8 @@ namespace NormeVo
                    
                 }
             }
-            catch { }
+            // A read error goes up to OnLoadArchiveWork, which reports it.
+            catch { throw; }
 
         }
 

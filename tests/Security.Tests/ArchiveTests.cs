@@ -15,7 +15,9 @@ namespace Security.Tests
         [Fact]
         public void OpeningAnArchiveFillsTheTreeAndAFolderListsItsItems()
         {
+            Messages.Clear();
             Form1 form = Open(Build(StandardItems()));
+            Assert.Equal(new[] { "Successfully operation completed" }, Messages);
             foreach (string folder in new[] { "Inbox", "Sent Items", "Contacts", "Calendar" })
             {
                 Assert.True(Node(form, folder).Checked);
@@ -27,6 +29,30 @@ namespace Security.Tests
             Assert.Contains("alice@example.com", row.SubItems[0].Text);
             Assert.Equal(new DateTime(2024, 3, 5, 9, 30, 0).ToString(), row.SubItems[1].Text);
             Assert.Equal("Quarterly report", row.SubItems[2].Text);
+            form.Close();
+        }
+
+        [Fact]
+        public void OpeningAFileThatIsNoArchiveReportsTheErrorAndNoSuccess()
+        {
+            string olmPath = Path.Combine(NewFolder(), "Broken.olm");
+            File.WriteAllText(olmPath, "not an archive");
+            Messages.Clear();
+            Form1 form = Open(olmPath);
+            Assert.NotEqual("Successfully operation completed", Assert.Single(Messages));
+            form.Close();
+        }
+
+        [Fact]
+        public void AFolderListsItsItemsPastAnUnreadableOneAndAnOldAttachmentSubfolder()
+        {
+            Form1 form = Open(Build(ItemsAfterAnUnreadableOne()));
+            Directory.CreateDirectory(Path.Combine((string)Get(form, "extractionPath"), "Winmail", "old"));
+            var list = (BrightIdeasSoftware.ObjectListView)Get(form, "messageListView");
+            Tree(form).SelectedNode = Node(form, "Inbox");
+            Pump(() => list.Items.Count > 0 && Tree(form).Enabled);
+            Assert.True(Tree(form).Enabled);
+            Assert.Equal("Quarterly report", Assert.Single(list.Items.Cast<ListViewItem>()).SubItems[2].Text);
             form.Close();
         }
 

@@ -72,6 +72,19 @@ namespace Security.Tests
             };
         }
 
+        /// <summary>
+        /// The standard items behind an Inbox item whose XML cannot be read.
+        /// </summary>
+        public static Dictionary<string, string> ItemsAfterAnUnreadableOne()
+        {
+            Dictionary<string, string> items = new Dictionary<string, string> { { "Local/Inbox/message_00000.xml", "<emails><email>" } };
+            foreach (var item in StandardItems())
+            {
+                items.Add(item.Key, item.Value);
+            }
+            return items;
+        }
+
         public static string NewFolder()
         {
             string path = Path.Combine(Path.GetTempPath(), "security-tests", Guid.NewGuid().ToString("N"));
@@ -144,6 +157,11 @@ namespace Security.Tests
         public static Action<SaveData> OnSaveData;
 
         /// <summary>
+        /// The text of each message box the handler closed.
+        /// </summary>
+        public static List<string> Messages = new List<string>();
+
+        /// <summary>
         /// A timer that answers the modal dialogs as a user would: Continue on the evaluation
         /// dialog, OnSaveData on the conversion dialog, and closes any message box.
         /// </summary>
@@ -171,6 +189,10 @@ namespace Security.Tests
                 }
                 else
                 {
+                    if (form.GetType().Name == "MessageBoxForm")
+                    {
+                        Messages.Add((string)Get(form, "msgbox_text"));
+                    }
                     form.Close();
                 }
             }
