@@ -36,7 +36,7 @@ namespace NormeVo
                         loadingCircle.Active = true;
                     });
 
-                    if (sourceFilePath == "Acrobat PDF")
+                    if (sourceFilePath == "PST (Outlook)")
                     {
                         CreatePST(getPSTPath(outputFolderPath), DestinationStoreName);
 
@@ -100,7 +100,15 @@ namespace NormeVo
 
                                         foreach (ArchiveFileInfo fi1 in fileList)
                                         {
-                                            MapiMessage message = converterEngine.ReadMessage(fi1, fi1.FileName);
+                                            MapiMessage message;
+                                            try
+                                            {
+                                                message = converterEngine.ReadMessage(fi1, fi1.FileName);
+                                            }
+                                            catch
+                                            {
+                                                continue;
+                                            }
 
                                             if (SoftwareAs.ToLower() != "full")
                                             {
@@ -173,7 +181,7 @@ namespace NormeVo
 
                         try
                         {
-                            db = dbdirectory.OpenDatabase(@"mail\\m1.ntf", true);
+                            db = dbdirectory.OpenDatabase(@"mail\m1.ntf", true);
                         }
                         catch
                         {
@@ -225,7 +233,7 @@ namespace NormeVo
                                                         }
                                                         catch
                                                         {
-                                                            MessageBox.Show("Mail database cannot be found ", ProductInfo.pd_title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                                            throw new FileNotFoundException("Mail database cannot be found ");
                                                         }
                                                     }
                                                 }
@@ -245,9 +253,9 @@ namespace NormeVo
                             db3.GrantAccess("OU=", ACLLEVEL.ACLLEVEL_READER);
 
                         }
-                        catch
+                        catch (Exception ex)
                         {
-
+                            MessageBox.Show(ex.Message, ProductInfo.pd_title, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
 
                         #endregion
@@ -333,7 +341,15 @@ namespace NormeVo
 
                                         foreach (ArchiveFileInfo fi1 in fileList)
                                         {
-                                            MapiMessage message = converterEngine.ReadMessage(fi1, fi1.FileName);
+                                            MapiMessage message;
+                                            try
+                                            {
+                                                message = converterEngine.ReadMessage(fi1, fi1.FileName);
+                                            }
+                                            catch
+                                            {
+                                                continue;
+                                            }
 
                                             if (SoftwareAs.ToLower() != "full")
                                             {
@@ -400,12 +416,12 @@ namespace NormeVo
 
                                                             if (bodyContentType == "text/html; charset=\"UTF-8\"")
                                                             {
-                                                                mimeBody.SetContentFromText(stream, "text/plain; charset=\"us-ascii\"", contactEnc);
+                                                                mimeBody.SetContentFromText(stream, bodyContentType, contactEnc);
                                                                 session.ConvertMime = true;
                                                             }
                                                             else
                                                             {
-                                                                mimeBody.SetContentFromText(stream, "text/rtf; charset=\"UTF-8\"", MIME_ENCODING.ENC_NONE);
+                                                                mimeBody.SetContentFromText(stream, bodyContentType, MIME_ENCODING.ENC_NONE);
                                                             }
 
                                                             stream.Close();
@@ -414,7 +430,7 @@ namespace NormeVo
                                                             doc.ReplaceItemValue("Creationdate", message.DeliveryTime);
                                                             doc.ReplaceItemValue("x500DN", mc.NameInfo.Nickname);
                                                             doc.ReplaceItemValue("Company", mc.ProfessionalInfo.CompanyName);
-                                                            doc.ReplaceItemValue("MailAddress", mc.ProfessionalInfo.Title);
+                                                            doc.ReplaceItemValue("JobTitle", mc.ProfessionalInfo.Title);
                                                             doc.ReplaceItemValue("OrgUnit1", mc.ProfessionalInfo.DepartmentName);
                                                             doc.ReplaceItemValue("Location", mc.ProfessionalInfo.OfficeLocation);
                                                             doc.ReplaceItemValue("Comment", mc.Body);
@@ -422,7 +438,7 @@ namespace NormeVo
                                                             doc.ReplaceItemValue("Manager", mc.ProfessionalInfo.ManagerName);
                                                             doc.ReplaceItemValue("Spouse", mc.PersonalInfo.SpouseName);
                                                             doc.ReplaceItemValue("Children", mc.PersonalInfo.Children);
-                                                            doc.ReplaceItemValue("OfficePhoneNumber", mc.Telephones.OtherTelephoneNumber);
+                                                            doc.ReplaceItemValue("OfficePhoneNumber", mc.Telephones.BusinessTelephoneNumber);
                                                             doc.ReplaceItemValue("OfficeFAXPhoneNumber", mc.ElectronicAddresses.BusinessFax.FaxNumber);
                                                             doc.ReplaceItemValue("CarPhoneNumber", mc.Telephones.CarTelephoneNumber);
                                                             doc.ReplaceItemValue("CompanyPhoneNumber", mc.Telephones.CompanyMainTelephoneNumber);
@@ -432,10 +448,10 @@ namespace NormeVo
                                                             doc.ReplaceItemValue("OfficeZIP", mc.PhysicalAddresses.WorkAddress.PostalCode);
                                                             doc.ReplaceItemValue("OfficeCountry", mc.PhysicalAddresses.WorkAddress.Country);
                                                             doc.ReplaceItemValue("HomeZIP", mc.PhysicalAddresses.HomeAddress.PostalCode);
-                                                            doc.ReplaceItemValue("HomeState", mc.PhysicalAddresses.HomeAddress.Country);
-                                                            doc.ReplaceItemValue("HomeCountry", mc.PhysicalAddresses.HomeAddress.Address);
+                                                            doc.ReplaceItemValue("HomeState", mc.PhysicalAddresses.HomeAddress.StateOrProvince);
+                                                            doc.ReplaceItemValue("HomeCountry", mc.PhysicalAddresses.HomeAddress.Country);
                                                             doc.ReplaceItemValue("FirstName", mc.NameInfo.GivenName);
-                                                            doc.ReplaceItemValue("OfficeState", mc.PhysicalAddresses.HomeAddress.CountryCode);
+                                                            doc.ReplaceItemValue("OfficeState", mc.PhysicalAddresses.WorkAddress.StateOrProvince);
                                                             doc.ReplaceItemValue("FullName", mc.NameInfo.DisplayName);
                                                             doc.ReplaceItemValue("MiddleInitial", mc.NameInfo.Initials);
                                                             doc.ReplaceItemValue("LastName", mc.NameInfo.Surname);
@@ -482,7 +498,7 @@ namespace NormeVo
                                                         {
                                                             MapiCalendar message1 = (MapiCalendar)message.ToMapiMessageItem();
                                                             NotesDocument doc = db2.CreateDocument() as NotesDocument;
-                                                            doc.ReplaceItemValue("From", "Appointment");
+                                                            doc.ReplaceItemValue("Form", "Appointment");
 
                                                             try
                                                             {
@@ -562,15 +578,13 @@ namespace NormeVo
                                                                 doc.ReplaceItemValue("Body", message1.Body);
                                                                 doc.ReplaceItemValue("To", invitees);
                                                                 doc.ReplaceItemValue("From", message.SenderEmailAddress);
-                                                                doc.ReplaceItemValue("From", "Appointment");
+                                                                doc.ReplaceItemValue("Form", "Appointment");
                                                                 doc.ReplaceItemValue("Location", message1.Location);
-                                                                var objstring = doc.GetItemValue("To");
                                                                 var user = session.UserName;
                                                                 doc.ReplaceItemValue("FromUserOrGroup", "CN=");
                                                                 doc.AppendItemValue("FromUserOrGroup", user);
 
                                                                 doc.ReplaceItemValue("Location", message1.Location);
-                                                                doc.Send(false, ref objstring);
                                                             }
                                                             catch
                                                             {
@@ -663,12 +677,12 @@ namespace NormeVo
 
                                                     if (bodyContentType == "text/html; charset=\"UTF-8\"")
                                                     {
-                                                        mimemsgBoddy.SetContentFromText(stream, "text/plain; charset=\"us-ascii\"", messageEnc);
+                                                        mimemsgBoddy.SetContentFromText(stream, bodyContentType, messageEnc);
                                                         session.ConvertMime = true;
                                                     }
                                                     else
                                                     {
-                                                        mimemsgBoddy.SetContentFromText(stream, "text/rtf; charset=\"UTF-8\"", MIME_ENCODING.ENC_NONE);
+                                                        mimemsgBoddy.SetContentFromText(stream, bodyContentType, MIME_ENCODING.ENC_NONE);
                                                     }
 
                                                     stream.Close();
@@ -684,6 +698,7 @@ namespace NormeVo
                                                                 var pat = System.IO.Path.GetTempPath() + System.IO.Path.GetFileName(attachm.FileName);
                                                                 ByteArrayToFile(pat, attachm.BinaryData);
                                                                 body1.EmbedObject(EMBED_TYPE.EMBED_ATTACHMENT, "", pat, "ATTACHMENT");
+                                                                File.Delete(pat);
                                                             }
                                                             catch
                                                             {
@@ -791,7 +806,15 @@ namespace NormeVo
 
                                         foreach (ArchiveFileInfo fi1 in fileList)
                                         {
-                                            MapiMessage message = converterEngine.ReadMessage(fi1, fi1.FileName);
+                                            MapiMessage message;
+                                            try
+                                            {
+                                                message = converterEngine.ReadMessage(fi1, fi1.FileName);
+                                            }
+                                            catch
+                                            {
+                                                continue;
+                                            }
                                             var subjfileName = Path.GetFileName(fi1.FileName);
 
                                             var subjfileExtension = Path.GetExtension(subjfileName);
@@ -999,7 +1022,15 @@ namespace NormeVo
 
                                         foreach (ArchiveFileInfo fi1 in fileList)
                                         {
-                                            MapiMessage message = converterEngine.ReadMessage(fi1, fi1.FileName);
+                                            MapiMessage message;
+                                            try
+                                            {
+                                                message = converterEngine.ReadMessage(fi1, fi1.FileName);
+                                            }
+                                            catch
+                                            {
+                                                continue;
+                                            }
 
                                             if (SoftwareAs.ToLower() != "full")
                                             {
@@ -1093,9 +1124,19 @@ namespace NormeVo
 
                     ReleaseStore();
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    Invoke((MethodInvoker)delegate
+                    {
+                        cancelButton.Enabled = true;
+                        folderTree.Enabled = true;
+                        filterGroup.Enabled = true;
+                        optionsGroup.Enabled = true;
+                        loadingPanel.Visible = false;
+                        loadingCircle.Active = false;
+                        MessageBox.Show(ex.Message, ProductInfo.pd_title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    });
+                    ReleaseStore();
                 }
             }
         }

@@ -103,7 +103,7 @@ namespace NormeVo
             this.SuspendLayout();
             // optionsGroup: the output formats, two columns of five, with the size and MBOX options
             RadioButton[] formatRadios = { pstRadio, olmRadio, emlRadio, msgRadio, mboxRadio, vcfRadio, separateRadio, mergeRadio, allFoldersRadio, attachmentsRadio };
-            string[] formatTexts = { "Acrobat PDF", "Lotus Notes", "EML (Individuals - Thunderbird and Windows Mail)", "MSG (Individual - Outlook)",
+            string[] formatTexts = { "PST (Outlook)", "Lotus Notes", "EML (Individuals - Thunderbird and Windows Mail)", "MSG (Individual - Outlook)",
                 "EMLX (Individuals - Apple Mail)", "HTML (Individuals)", "MHTML (Individuals - Outlook)", "VCF (Individuals - Contacts)",
                 "ICS (Individuals - Calendar)", "MBOX(.mbox) – Apple Mail" };
             for (int i = 0; i < formatRadios.Length; i++)

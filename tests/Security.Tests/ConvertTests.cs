@@ -13,7 +13,7 @@ namespace Security.Tests
     public class ConvertTests
     {
         [Theory]
-        [InlineData("Acrobat PDF", "Quarterly report")]
+        [InlineData("PST (Outlook)", "Quarterly report")]
         [InlineData("EML (Individuals - Thunderbird and Windows Mail)", "Subject: Quarterly report")]
         [InlineData("EMLX (Individuals - Apple Mail)", "<plist")]
         [InlineData("HTML (Individuals)", "Please find the report attached.")]
@@ -42,17 +42,56 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void LotusNotesWritesMemosAndPersons()
+        public void LotusNotesWritesMemosPersonsAndAppointments()
         {
-            Form1 form = Open(Build(StandardItems()));
+            Dictionary<string, string> items = ItemsAfterAnUnreadableOne();
+            items.Add("Local/Inbox/message_00003.xml", Email.Replace("Quarterly report", "Html note")
+                .Replace("<OPFMessageCopyBody>Please find the report attached.</OPFMessageCopyBody>", "<OPFMessageCopyHTMLBody>&lt;p&gt;Hello&lt;/p&gt;</OPFMessageCopyHTMLBody>"));
+            items["Local/Contacts/contact_00001.xml"] = Contact.Replace("</contact>", "<OPFContactCopyBusinessTitle>Chief Engineer</OPFContactCopyBusinessTitle>"
+                + "<OPFContactCopyBusinessPhone>+1 555 0199</OPFContactCopyBusinessPhone><OPFContactCopyBusinessState>Nevada</OPFContactCopyBusinessState>"
+                + "<OPFContactCopyHomeState>Oregon</OPFContactCopyHomeState><OPFContactCopyHomeCountry>Utopia</OPFContactCopyHomeCountry></contact>");
+            Form1 form = Open(Build(items));
             string output = Convert(form, "Lotus Notes");
             string mail = File.ReadAllText(Path.Combine(output, "Archive.nsf"));
             Assert.Contains("Form: Memo", mail);
             Assert.Contains("Subject: Quarterly report", mail);
             Assert.Contains("From: Alice Smith <alice@example.com>", mail);
+            Assert.Contains("Content-Type: text/plain", mail);
+            Assert.Contains("Content-Type: text/html", mail);
+            Assert.Contains("Form: Appointment", mail);
+            Assert.DoesNotContain("From: Appointment", mail);
+            Assert.DoesNotContain("Sent to:", mail);
             string contacts = File.ReadAllText(Path.Combine(output, "Archive_Contacts.nsf"));
             Assert.Contains("Form: Person", contacts);
             Assert.Contains("FullName: Dana Brown", contacts);
+            foreach (string item in new[] { "JobTitle: Chief Engineer", "OfficePhoneNumber: +1 555 0199", "OfficeState: Nevada", "HomeState: Oregon", "HomeCountry: Utopia", "Content-Type: text/plain" })
+            {
+                Assert.Contains(item, contacts);
+            }
+            form.Close();
+        }
+
+        [Fact]
+        public void LotusNotesReportsAnAddressBookItCannotWriteAndWritesTheMail()
+        {
+            Form1 form = Open(Build(StandardItems()));
+            Messages.Clear();
+            string output = Convert(form, "Lotus Notes", dialog => Directory.CreateDirectory(Path.Combine((string)Get(dialog, "outputFolderPath"), "Archive_Contacts.nsf")));
+            Assert.Contains(Messages, message => message.Contains("Archive_Contacts.nsf"));
+            Assert.Contains("Subject: Quarterly report", File.ReadAllText(Path.Combine(output, "Archive.nsf")));
+            form.Close();
+        }
+
+        [Fact]
+        public void AFailedExportIsReportedAndUnlocksTheDialog()
+        {
+            Form1 form = Open(Build(StandardItems()));
+            Messages.Clear();
+            bool unlocked = false;
+            string output = Convert(form, "PST (Outlook)", dialog => Directory.Delete((string)Get(dialog, "outputFolderPath")),
+                dialog => unlocked = ((GroupBox)Get(dialog, "optionsGroup")).Enabled && !((Panel)Get(dialog, "loadingPanel")).Visible);
+            Assert.True(unlocked);
+            Assert.Contains(Messages, message => message.Contains(output));
             form.Close();
         }
 

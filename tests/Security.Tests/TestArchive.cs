@@ -244,26 +244,25 @@ namespace Security.Tests
         /// <summary>
         /// Presses Convert on the main window and, in the conversion dialog, picks the format,
         /// the output folder and the given settings, then runs LoadData as the dialog's worker
-        /// does. Returns the output folder.
+        /// does, and then the given check. Returns the output folder.
         /// </summary>
-        public static string Convert(Form1 form, string format, Action<SaveData> settings = null)
+        public static string Convert(Form1 form, string format, Action<SaveData> settings = null, Action<SaveData> check = null)
         {
             string output = NewFolder();
             OnSaveData = dialog =>
             {
-                foreach (Control control in ((GroupBox)Get(dialog, "optionsGroup")).Controls)
-                {
-                    if (control is RadioButton && control.Text == format)
-                    {
-                        ((RadioButton)control).Checked = true;
-                    }
-                }
+                Control radio = ((GroupBox)Get(dialog, "optionsGroup")).Controls.Cast<Control>().Single(control => control is RadioButton && control.Text == format);
+                ((RadioButton)radio).Checked = true;
                 Set(dialog, "outputFolderPath", output);
                 if (settings != null)
                 {
                     settings(dialog);
                 }
                 dialog.LoadData(null, new DoWorkEventArgs(null));
+                if (check != null)
+                {
+                    check(dialog);
+                }
             };
             Call(form, "OnConvertClick", null, EventArgs.Empty);
             Assert.Null(OnSaveData);
