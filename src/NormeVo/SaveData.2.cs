@@ -1134,7 +1134,7 @@ namespace NormeVo
                         optionsGroup.Enabled = true;
                         loadingPanel.Visible = false;
                         loadingCircle.Active = false;
-                        MessageBox.Show(ex.Message, ProductInfo.pd_title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(ex.GetBaseException().Message, ProductInfo.pd_title, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     });
                     ReleaseStore();
                 }

@@ -179,13 +179,24 @@ namespace Security.Tests
                 }
                 else if (form is SaveData)
                 {
+                    // The dialog's work runs after this tick, so that a timer answers the message
+                    // boxes it shows: a timer does not tick again while its own tick runs.
                     Action<SaveData> action = OnSaveData;
                     OnSaveData = null;
                     if (action != null)
                     {
-                        action((SaveData)form);
+                        form.BeginInvoke((MethodInvoker)delegate
+                        {
+                            try
+                            {
+                                action((SaveData)form);
+                            }
+                            finally
+                            {
+                                form.Close();
+                            }
+                        });
                     }
-                    form.Close();
                 }
                 else
                 {
