@@ -21,7 +21,7 @@ namespace NormeVo
             olmfolderInfo = folders;
             olmFiles = files;
             folderLists = folderList;
-            converterEngine = reader;
+            olmReader = reader;
             ProductInfo = product;
             tempPath = workPath;
             Text = ProductInfo.pd_title;
@@ -39,7 +39,7 @@ namespace NormeVo
             RadioButton radio = (RadioButton)sender;
             if (radio.Checked)
             {
-                sourceFilePath = radio.Text;
+                selectedFormat = radio.Text;
             }
         }
 
@@ -48,7 +48,7 @@ namespace NormeVo
             if (folderDialog.ShowDialog(this) == DialogResult.OK)
             {
                 outputFolderPath = folderDialog.SelectedPath;
-                sourceTextBox.Text = outputFolderPath;
+                outputFolderTextBox.Text = outputFolderPath;
             }
         }
 
@@ -69,32 +69,32 @@ namespace NormeVo
             this.components = new Container();
             this.optionsGroup = new GroupBox();
             this.pstRadio = new RadioButton();
-            this.olmRadio = new RadioButton();
+            this.notesRadio = new RadioButton();
             this.emlRadio = new RadioButton();
             this.msgRadio = new RadioButton();
-            this.mboxRadio = new RadioButton();
+            this.emlxRadio = new RadioButton();
+            this.htmlRadio = new RadioButton();
+            this.mhtmlRadio = new RadioButton();
             this.vcfRadio = new RadioButton();
-            this.separateRadio = new RadioButton();
-            this.mergeRadio = new RadioButton();
-            this.allFoldersRadio = new RadioButton();
-            this.attachmentsRadio = new RadioButton();
-            this.formatLabel = new Label();
-            this.formatCombo = new ComboBox();
-            this.overwriteCheck = new CheckBox();
+            this.icsRadio = new RadioButton();
+            this.mboxRadio = new RadioButton();
+            this.fileSizeLabel = new Label();
+            this.fileSizeCombo = new ComboBox();
+            this.singleMboxCheck = new CheckBox();
             this.filterGroup = new GroupBox();
             this.dateRangeCheck = new CheckBox();
             this.fromLabel = new Label();
             this.fromPicker = new DateTimePicker();
             this.toLabel = new Label();
-            this.dateTimePicker1 = new DateTimePicker();
+            this.toPicker = new DateTimePicker();
             this.outputGroup = new GroupBox();
-            this.sourceTextBox = new TextBox();
+            this.outputFolderTextBox = new TextBox();
             this.browseButton = new Button();
             this.folderDialog = new FolderBrowserDialog();
             this.folderTree = new TreeView();
             this.conversionProgress = new ProgressBar();
             this.statusLabel = new Label();
-            this.helpLink = new LinkLabel();
+            this.folderStatusLink = new LinkLabel();
             this.convertButton = new Button();
             this.cancelButton = new Button();
             this.loadingPanel = new Panel();
@@ -102,7 +102,7 @@ namespace NormeVo
             this.loadingLabel = new Label();
             this.SuspendLayout();
             // optionsGroup: the output formats, two columns of five, with the size and MBOX options
-            RadioButton[] formatRadios = { pstRadio, olmRadio, emlRadio, msgRadio, mboxRadio, vcfRadio, separateRadio, mergeRadio, allFoldersRadio, attachmentsRadio };
+            RadioButton[] formatRadios = { pstRadio, notesRadio, emlRadio, msgRadio, emlxRadio, htmlRadio, mhtmlRadio, vcfRadio, icsRadio, mboxRadio };
             string[] formatTexts = { "PST (Outlook)", "Lotus Notes", "EML (Individuals - Thunderbird and Windows Mail)", "MSG (Individual - Outlook)",
                 "EMLX (Individuals - Apple Mail)", "HTML (Individuals)", "MHTML (Individuals - Outlook)", "VCF (Individuals - Contacts)",
                 "ICS (Individuals - Calendar)", "MBOX(.mbox) – Apple Mail" };
@@ -115,20 +115,20 @@ namespace NormeVo
                 this.optionsGroup.Controls.Add(formatRadios[i]);
             }
             this.pstRadio.Checked = true;
-            this.formatLabel.Location = new Point(12, 160);
-            this.formatLabel.Size = new Size(100, 20);
-            this.formatLabel.Text = "File size (GB):";
-            this.formatCombo.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.formatCombo.Items.AddRange(new object[] { "1", "2", "5", "10" });
-            this.formatCombo.SelectedIndex = 0;
-            this.formatCombo.Location = new Point(116, 156);
-            this.formatCombo.Size = new Size(60, 24);
-            this.overwriteCheck.Location = new Point(362, 158);
-            this.overwriteCheck.Size = new Size(280, 24);
-            this.overwriteCheck.Text = "MBOX: one file for all folders";
-            this.optionsGroup.Controls.Add(this.formatLabel);
-            this.optionsGroup.Controls.Add(this.formatCombo);
-            this.optionsGroup.Controls.Add(this.overwriteCheck);
+            this.fileSizeLabel.Location = new Point(12, 160);
+            this.fileSizeLabel.Size = new Size(100, 20);
+            this.fileSizeLabel.Text = "File size (GB):";
+            this.fileSizeCombo.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.fileSizeCombo.Items.AddRange(new object[] { "1", "2", "5", "10" });
+            this.fileSizeCombo.SelectedIndex = 0;
+            this.fileSizeCombo.Location = new Point(116, 156);
+            this.fileSizeCombo.Size = new Size(60, 24);
+            this.singleMboxCheck.Location = new Point(362, 158);
+            this.singleMboxCheck.Size = new Size(280, 24);
+            this.singleMboxCheck.Text = "MBOX: one file for all folders";
+            this.optionsGroup.Controls.Add(this.fileSizeLabel);
+            this.optionsGroup.Controls.Add(this.fileSizeCombo);
+            this.optionsGroup.Controls.Add(this.singleMboxCheck);
             this.optionsGroup.Location = new Point(12, 12);
             this.optionsGroup.Size = new Size(696, 192);
             this.optionsGroup.Text = "Output format";
@@ -144,25 +144,25 @@ namespace NormeVo
             this.toLabel.Location = new Point(422, 28);
             this.toLabel.Size = new Size(30, 20);
             this.toLabel.Text = "To";
-            this.dateTimePicker1.Location = new Point(454, 24);
-            this.dateTimePicker1.Size = new Size(220, 24);
+            this.toPicker.Location = new Point(454, 24);
+            this.toPicker.Size = new Size(220, 24);
             this.filterGroup.Controls.Add(this.dateRangeCheck);
             this.filterGroup.Controls.Add(this.fromLabel);
             this.filterGroup.Controls.Add(this.fromPicker);
             this.filterGroup.Controls.Add(this.toLabel);
-            this.filterGroup.Controls.Add(this.dateTimePicker1);
+            this.filterGroup.Controls.Add(this.toPicker);
             this.filterGroup.Location = new Point(12, 210);
             this.filterGroup.Size = new Size(696, 60);
             this.filterGroup.Text = "Date range";
             // outputGroup: the output folder
-            this.sourceTextBox.Location = new Point(12, 24);
-            this.sourceTextBox.ReadOnly = true;
-            this.sourceTextBox.Size = new Size(560, 24);
+            this.outputFolderTextBox.Location = new Point(12, 24);
+            this.outputFolderTextBox.ReadOnly = true;
+            this.outputFolderTextBox.Size = new Size(560, 24);
             this.browseButton.Location = new Point(580, 22);
             this.browseButton.Size = new Size(100, 26);
             this.browseButton.Text = "Browse...";
             this.browseButton.Click += new EventHandler(this.OnBrowseClick);
-            this.outputGroup.Controls.Add(this.sourceTextBox);
+            this.outputGroup.Controls.Add(this.outputFolderTextBox);
             this.outputGroup.Controls.Add(this.browseButton);
             this.outputGroup.Location = new Point(12, 276);
             this.outputGroup.Size = new Size(696, 60);
@@ -174,8 +174,8 @@ namespace NormeVo
             this.conversionProgress.Size = new Size(696, 16);
             this.statusLabel.Location = new Point(12, 484);
             this.statusLabel.Size = new Size(696, 20);
-            this.helpLink.Location = new Point(12, 506);
-            this.helpLink.Size = new Size(400, 20);
+            this.folderStatusLink.Location = new Point(12, 506);
+            this.folderStatusLink.Size = new Size(400, 20);
             this.convertButton.Location = new Point(516, 530);
             this.convertButton.Size = new Size(90, 28);
             this.convertButton.Text = "Convert";
@@ -205,7 +205,7 @@ namespace NormeVo
             this.Controls.Add(this.folderTree);
             this.Controls.Add(this.conversionProgress);
             this.Controls.Add(this.statusLabel);
-            this.Controls.Add(this.helpLink);
+            this.Controls.Add(this.folderStatusLink);
             this.Controls.Add(this.convertButton);
             this.Controls.Add(this.cancelButton);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;

@@ -23,7 +23,7 @@ namespace NormeVo
             {
                 try
                 {
-                    int textFileSize1 = 1;
+                    int fileSize = 1;
 
                     Invoke((MethodInvoker)delegate
                     {
@@ -31,12 +31,12 @@ namespace NormeVo
                         optionsGroup.Enabled = false;
                         filterGroup.Enabled = false;
                         folderTree.Enabled = false;
-                        textFileSize1 = Convert.ToInt32(formatCombo.Text);
+                        fileSize = Convert.ToInt32(fileSizeCombo.Text);
                         loadingPanel.Visible = true;
                         loadingCircle.Active = true;
                     });
 
-                    if (sourceFilePath == "PST (Outlook)")
+                    if (selectedFormat == "PST (Outlook)")
                     {
                         CreatePST(getPSTPath(outputFolderPath), DestinationStoreName);
 
@@ -55,9 +55,9 @@ namespace NormeVo
                                     {
                                         Invoke((MethodInvoker)delegate
                                         {
-                                            helpLink.Text = "Creating folder....";
-                                            helpLink.Text = "Processing: " + folderpath + ".";
-                                            helpLink.Refresh();
+                                            folderStatusLink.Text = "Creating folder....";
+                                            folderStatusLink.Text = "Processing: " + folderpath + ".";
+                                            folderStatusLink.Refresh();
                                         });
 
                                         exportFileName = folder.FolderPath;
@@ -66,12 +66,12 @@ namespace NormeVo
 
                                         fileList = processingFolder(exportFileName);
 
-                                        var tempPath1 = tempPath + "\\TEMP";
-                                        if (Directory.Exists(tempPath1))
+                                        var tempFolder = tempPath + "\\TEMP";
+                                        if (Directory.Exists(tempFolder))
                                         {
                                             try
                                             {
-                                                DirectoryInfo dir = new DirectoryInfo(tempPath1);
+                                                DirectoryInfo dir = new DirectoryInfo(tempFolder);
                                                 foreach (FileInfo file in dir.GetFiles())
                                                 {
                                                     try
@@ -88,7 +88,7 @@ namespace NormeVo
                                             {
 
                                             }
-                                            Directory.Delete(tempPath1);
+                                            Directory.Delete(tempFolder);
                                         }
 
                                         int i = 0;
@@ -98,12 +98,12 @@ namespace NormeVo
                                             conversionProgress.Maximum = fileList.Count + 2;
                                         });
 
-                                        foreach (ArchiveFileInfo fi1 in fileList)
+                                        foreach (ArchiveFileInfo entry in fileList)
                                         {
                                             MapiMessage message;
                                             try
                                             {
-                                                message = converterEngine.ReadMessage(fi1, fi1.FileName);
+                                                message = olmReader.ReadMessage(entry, entry.FileName);
                                             }
                                             catch
                                             {
@@ -122,7 +122,7 @@ namespace NormeVo
 
                                             if (dateRangeCheck.Checked)
                                             {
-                                                if (checkMessageDateBetweenDates(message.DeliveryTime, dateTimePicker1.Value, fromPicker.Value))
+                                                if (checkMessageDateBetweenDates(message.DeliveryTime, toPicker.Value, fromPicker.Value))
                                                 {
                                                     skipdatemsg = false;
                                                 }
@@ -163,15 +163,15 @@ namespace NormeVo
                         }
                     }
 
-                    if (sourceFilePath == "Lotus Notes")
+                    if (selectedFormat == "Lotus Notes")
                     {
                         NotesSession session = new NotesSession() as NotesSession;
                         session.Initialize("");
                         NotesDbDirectory dbdirectory = null;
-                        NotesDatabase db = null;
-                        NotesDatabase db2 = null;
-                        NotesDatabase db3 = null;
-                        NotesDatabase db4 = null;
+                        NotesDatabase mailTemplate = null;
+                        NotesDatabase mailDatabase = null;
+                        NotesDatabase addressBook = null;
+                        NotesDatabase addressBookTemplate = null;
 
                         dbdirectory = session.GetDbDirectory(""); // Get the Domino data folder directory object
 
@@ -181,55 +181,55 @@ namespace NormeVo
 
                         try
                         {
-                            db = dbdirectory.OpenDatabase(@"mail\m1.ntf", true);
+                            mailTemplate = dbdirectory.OpenDatabase(@"mail\m1.ntf", true);
                         }
                         catch
                         {
                             try
                             {
-                                db = dbdirectory.OpenDatabase(@"dodatnaStaraPosta\md0.ntf", true);
+                                mailTemplate = dbdirectory.OpenDatabase(@"dodatnaStaraPosta\md0.ntf", true);
                             }
                             catch
                             {
                                 try
                                 {
-                                    db = dbdirectory.OpenDatabase(@"mail\md0.ntf", true);
+                                    mailTemplate = dbdirectory.OpenDatabase(@"mail\md0.ntf", true);
                                 }
                                 catch
                                 {
                                     try
                                     {
-                                        db = dbdirectory.OpenDatabase(@"mail\md.ntf", true);
+                                        mailTemplate = dbdirectory.OpenDatabase(@"mail\md.ntf", true);
                                     }
                                     catch
                                     {
                                         try
                                         {
-                                            db = dbdirectory.OpenDatabase("mail/m1.ntf", true);
+                                            mailTemplate = dbdirectory.OpenDatabase("mail/m1.ntf", true);
                                         }
                                         catch
                                         {
                                             try
                                             {
-                                                db = dbdirectory.OpenDatabase(@"mail\md.nsf", true);
+                                                mailTemplate = dbdirectory.OpenDatabase(@"mail\md.nsf", true);
                                             }
                                             catch
                                             {
                                                 try
                                                 {
-                                                    db = dbdirectory.OpenDatabase(@"mail\m0.ntf", true);
+                                                    mailTemplate = dbdirectory.OpenDatabase(@"mail\m0.ntf", true);
                                                 }
                                                 catch
                                                 {
                                                     try
                                                     {
-                                                        db = dbdirectory.OpenDatabase(@"dodatnaStaraPosta\md0.nsf", true);
+                                                        mailTemplate = dbdirectory.OpenDatabase(@"dodatnaStaraPosta\md0.nsf", true);
                                                     }
                                                     catch
                                                     {
                                                         try
                                                         {
-                                                            db = dbdirectory.OpenDatabase(@"dodatnaStaraPosta\md.nsf", true);
+                                                            mailTemplate = dbdirectory.OpenDatabase(@"dodatnaStaraPosta\md.nsf", true);
                                                         }
                                                         catch
                                                         {
@@ -247,10 +247,10 @@ namespace NormeVo
                         try
                         {
                             AddressBooknsfdestinationPath = getNSFDestinationPath(outputFolderPath, true);
-                            db4 = dbdirectory.OpenDatabase(@"Mail\internet.nsf", true);
-                            db3 = db4.CreateFromTemplate("", AddressBooknsfdestinationPath, true, 0);
-                            db3.Title = @"Exported Items";
-                            db3.GrantAccess("OU=", ACLLEVEL.ACLLEVEL_READER);
+                            addressBookTemplate = dbdirectory.OpenDatabase(@"Mail\internet.nsf", true);
+                            addressBook = addressBookTemplate.CreateFromTemplate("", AddressBooknsfdestinationPath, true, 0);
+                            addressBook.Title = @"Exported Items";
+                            addressBook.GrantAccess("OU=", ACLLEVEL.ACLLEVEL_READER);
 
                         }
                         catch (Exception ex)
@@ -264,11 +264,11 @@ namespace NormeVo
 
                         nsfdestinationPath = getNSFDestinationPath(outputFolderPath, false);
 
-                        db2 = db.CreateFromTemplate("", nsfdestinationPath, true, 0);
+                        mailDatabase = mailTemplate.CreateFromTemplate("", nsfdestinationPath, true, 0);
 
-                        db2.Title = @"Exported Items";
+                        mailDatabase.Title = @"Exported Items";
                         
-                        db2.GrantAccess("OU=", ACLLEVEL.ACLLEVEL_READER);
+                        mailDatabase.GrantAccess("OU=", ACLLEVEL.ACLLEVEL_READER);
 
                         #endregion
 
@@ -290,15 +290,15 @@ namespace NormeVo
                                         newfolderpath = newfolderpath.Substring(1);
                                     }
 
-                                    db2.EnableFolder(newfolderpath);
+                                    mailDatabase.EnableFolder(newfolderpath);
 
                                     try
                                     {
                                         Invoke((MethodInvoker)delegate
                                         {
-                                            helpLink.Text = "Creating folder....";
-                                            helpLink.Text = "Processing: " + folderpath + ".";
-                                            helpLink.Refresh();
+                                            folderStatusLink.Text = "Creating folder....";
+                                            folderStatusLink.Text = "Processing: " + folderpath + ".";
+                                            folderStatusLink.Refresh();
                                         });
 
                                         exportFileName = folder.FolderPath;
@@ -307,12 +307,12 @@ namespace NormeVo
 
                                         fileList = processingFolder(exportFileName);
 
-                                        var tempPath1 = tempPath + "\\TEMP";
-                                        if (Directory.Exists(tempPath1))
+                                        var tempFolder = tempPath + "\\TEMP";
+                                        if (Directory.Exists(tempFolder))
                                         {
                                             try
                                             {
-                                                DirectoryInfo dir = new DirectoryInfo(tempPath1);
+                                                DirectoryInfo dir = new DirectoryInfo(tempFolder);
                                                 foreach (FileInfo file in dir.GetFiles())
                                                 {
                                                     try
@@ -329,7 +329,7 @@ namespace NormeVo
                                             {
 
                                             }
-                                            Directory.Delete(tempPath1);
+                                            Directory.Delete(tempFolder);
                                         }
 
                                         int i = 0;
@@ -339,12 +339,12 @@ namespace NormeVo
                                             conversionProgress.Maximum = fileList.Count + 2;
                                         });
 
-                                        foreach (ArchiveFileInfo fi1 in fileList)
+                                        foreach (ArchiveFileInfo entry in fileList)
                                         {
                                             MapiMessage message;
                                             try
                                             {
-                                                message = converterEngine.ReadMessage(fi1, fi1.FileName);
+                                                message = olmReader.ReadMessage(entry, entry.FileName);
                                             }
                                             catch
                                             {
@@ -363,7 +363,7 @@ namespace NormeVo
 
                                             if (dateRangeCheck.Checked)
                                             {
-                                                if (checkMessageDateBetweenDates(message.DeliveryTime, dateTimePicker1.Value, fromPicker.Value))
+                                                if (checkMessageDateBetweenDates(message.DeliveryTime, toPicker.Value, fromPicker.Value))
                                                 {
                                                     skipdatemsg = false;
                                                 }
@@ -405,7 +405,7 @@ namespace NormeVo
                                                             mc = (MapiContact)message.ToMapiMessageItem();
 
                                                             NotesStream stream = session.CreateStream();
-                                                            NotesDocument doc = db3.CreateDocument() as NotesDocument;
+                                                            NotesDocument doc = addressBook.CreateDocument() as NotesDocument;
                                                             doc.ReplaceItemValue("Form", "Person");
                                                             doc.ReplaceItemValue("Type", "Person");
                                                             NotesMIMEEntity mimeBody = (NotesMIMEEntity)doc.CreateMIMEEntity("Body");
@@ -496,8 +496,8 @@ namespace NormeVo
                                                     {
                                                         try
                                                         {
-                                                            MapiCalendar message1 = (MapiCalendar)message.ToMapiMessageItem();
-                                                            NotesDocument doc = db2.CreateDocument() as NotesDocument;
+                                                            MapiCalendar appointment = (MapiCalendar)message.ToMapiMessageItem();
+                                                            NotesDocument doc = mailDatabase.CreateDocument() as NotesDocument;
                                                             doc.ReplaceItemValue("Form", "Appointment");
 
                                                             try
@@ -513,7 +513,7 @@ namespace NormeVo
 
                                                             try
                                                             {
-                                                                DateTime start_date = Convert.ToDateTime(message1.StartDate);
+                                                                DateTime start_date = Convert.ToDateTime(appointment.StartDate);
                                                                 doc.ReplaceItemValue("StartDate", start_date);
                                                                 doc.ReplaceItemValue("StartDateTime", start_date);
                                                                 doc.ReplaceItemValue("PostedStartDate", start_date);
@@ -525,7 +525,7 @@ namespace NormeVo
 
                                                             try
                                                             {
-                                                                DateTime end_date = Convert.ToDateTime(message1.EndDate);
+                                                                DateTime end_date = Convert.ToDateTime(appointment.EndDate);
                                                                 doc.ReplaceItemValue("EndDate", end_date);
                                                             }
                                                             catch
@@ -535,7 +535,7 @@ namespace NormeVo
 
                                                             try
                                                             {
-                                                                doc.ReplaceItemValue("Subject", message1.Subject);
+                                                                doc.ReplaceItemValue("Subject", appointment.Subject);
 
                                                             }
                                                             catch
@@ -544,7 +544,7 @@ namespace NormeVo
                                                             }
                                                             try
                                                             {
-                                                                doc.ReplaceItemValue("Location", message1.Location);
+                                                                doc.ReplaceItemValue("Location", appointment.Location);
                                                             }
                                                             catch
                                                             {
@@ -575,16 +575,16 @@ namespace NormeVo
                                                                     }
                                                                 }
 
-                                                                doc.ReplaceItemValue("Body", message1.Body);
+                                                                doc.ReplaceItemValue("Body", appointment.Body);
                                                                 doc.ReplaceItemValue("To", invitees);
                                                                 doc.ReplaceItemValue("From", message.SenderEmailAddress);
                                                                 doc.ReplaceItemValue("Form", "Appointment");
-                                                                doc.ReplaceItemValue("Location", message1.Location);
+                                                                doc.ReplaceItemValue("Location", appointment.Location);
                                                                 var user = session.UserName;
                                                                 doc.ReplaceItemValue("FromUserOrGroup", "CN=");
                                                                 doc.AppendItemValue("FromUserOrGroup", user);
 
-                                                                doc.ReplaceItemValue("Location", message1.Location);
+                                                                doc.ReplaceItemValue("Location", appointment.Location);
                                                             }
                                                             catch
                                                             {
@@ -631,43 +631,43 @@ namespace NormeVo
                                                         senderNameAddress = message.SenderName + " <" + message.SenderEmailAddress + ">";
                                                     }
 
-                                                    string r22 = "";
-                                                    string r32 = "";
-                                                    string r42 = "";
+                                                    string to = "";
+                                                    string cc = "";
+                                                    string bcc = "";
 
                                                     foreach (MapiRecipient rec in message.Recipients)
                                                     {
                                                         if (rec.RecipientType == MapiRecipientType.MAPI_TO)
                                                         {
-                                                            r22 = r22 + rec.DisplayName + " <" + rec.EmailAddress + ">;";
+                                                            to = to + rec.DisplayName + " <" + rec.EmailAddress + ">;";
                                                         }
 
                                                         if (rec.RecipientType == MapiRecipientType.MAPI_CC)
                                                         {
-                                                            r32 = r32 + rec.DisplayName + " <" + rec.EmailAddress + ">;";
+                                                            cc = cc + rec.DisplayName + " <" + rec.EmailAddress + ">;";
                                                         }
 
                                                         if (rec.RecipientType == MapiRecipientType.MAPI_BCC)
                                                         {
-                                                            r42 = r42 + rec.DisplayName + " <" + rec.EmailAddress + ">;";
+                                                            bcc = bcc + rec.DisplayName + " <" + rec.EmailAddress + ">;";
                                                         }
                                                     }
 
                                                     NotesStream stream = session.CreateStream();
-                                                    NotesDocument doc = db2.CreateDocument() as NotesDocument;
+                                                    NotesDocument doc = mailDatabase.CreateDocument() as NotesDocument;
 
                                                     doc.ReplaceItemValue("Form", "Memo");
-                                                    NotesMIMEEntity mimemsgBoddy = doc.CreateMIMEEntity("Body");
-                                                    NotesMIMEHeader mimemsg_Subject = mimemsgBoddy.CreateHeader("Subject");
-                                                    mimemsg_Subject.SetHeaderVal(message.Subject);
-                                                    NotesMIMEHeader mimemsg_HeaderTO = mimemsgBoddy.CreateHeader("To");
-                                                    mimemsg_HeaderTO.SetHeaderVal(r22);
-                                                    NotesMIMEHeader mimemsg_HeaderCC = mimemsgBoddy.CreateHeader("cc");
-                                                    mimemsg_HeaderCC.SetHeaderVal(r32);
-                                                    NotesMIMEHeader mimemsg_HeaderBCC = mimemsgBoddy.CreateHeader("bcc");
-                                                    mimemsg_HeaderBCC.SetHeaderVal(r42);
-                                                    NotesMIMEHeader mimemsg_HeaderFrom = mimemsgBoddy.CreateHeader("From");
-                                                    mimemsg_HeaderFrom.SetHeaderVal(senderNameAddress);
+                                                    NotesMIMEEntity mimeBody = doc.CreateMIMEEntity("Body");
+                                                    NotesMIMEHeader subjectHeader = mimeBody.CreateHeader("Subject");
+                                                    subjectHeader.SetHeaderVal(message.Subject);
+                                                    NotesMIMEHeader toHeader = mimeBody.CreateHeader("To");
+                                                    toHeader.SetHeaderVal(to);
+                                                    NotesMIMEHeader ccHeader = mimeBody.CreateHeader("cc");
+                                                    ccHeader.SetHeaderVal(cc);
+                                                    NotesMIMEHeader bccHeader = mimeBody.CreateHeader("bcc");
+                                                    bccHeader.SetHeaderVal(bcc);
+                                                    NotesMIMEHeader fromHeader = mimeBody.CreateHeader("From");
+                                                    fromHeader.SetHeaderVal(senderNameAddress);
 
                                                     doc.ReplaceItemValue("Creationdate", message.DeliveryTime);
 
@@ -677,12 +677,12 @@ namespace NormeVo
 
                                                     if (bodyContentType == "text/html; charset=\"UTF-8\"")
                                                     {
-                                                        mimemsgBoddy.SetContentFromText(stream, bodyContentType, messageEnc);
+                                                        mimeBody.SetContentFromText(stream, bodyContentType, messageEnc);
                                                         session.ConvertMime = true;
                                                     }
                                                     else
                                                     {
-                                                        mimemsgBoddy.SetContentFromText(stream, bodyContentType, MIME_ENCODING.ENC_NONE);
+                                                        mimeBody.SetContentFromText(stream, bodyContentType, MIME_ENCODING.ENC_NONE);
                                                     }
 
                                                     stream.Close();
@@ -690,15 +690,15 @@ namespace NormeVo
 
                                                     if (message.Attachments.Count > 0)
                                                     {
-                                                        NotesRichTextItem body1 = doc.CreateRichTextItem("ATTACHMENT");
-                                                        foreach (var attachm in message.Attachments)
+                                                        NotesRichTextItem attachmentItem = doc.CreateRichTextItem("ATTACHMENT");
+                                                        foreach (var attachment in message.Attachments)
                                                         {
                                                             try
                                                             {
-                                                                var pat = System.IO.Path.GetTempPath() + System.IO.Path.GetFileName(attachm.FileName);
-                                                                ByteArrayToFile(pat, attachm.BinaryData);
-                                                                body1.EmbedObject(EMBED_TYPE.EMBED_ATTACHMENT, "", pat, "ATTACHMENT");
-                                                                File.Delete(pat);
+                                                                var attachmentPath = System.IO.Path.GetTempPath() + System.IO.Path.GetFileName(attachment.FileName);
+                                                                ByteArrayToFile(attachmentPath, attachment.BinaryData);
+                                                                attachmentItem.EmbedObject(EMBED_TYPE.EMBED_ATTACHMENT, "", attachmentPath, "ATTACHMENT");
+                                                                File.Delete(attachmentPath);
                                                             }
                                                             catch
                                                             {
@@ -741,7 +741,7 @@ namespace NormeVo
                         }
                     }
 
-                    if (sourceFilePath == "EML (Individuals - Thunderbird and Windows Mail)" || sourceFilePath == "MSG (Individual - Outlook)" || sourceFilePath == "EMLX (Individuals - Apple Mail)" || sourceFilePath == "HTML (Individuals)" || sourceFilePath == "MHTML (Individuals - Outlook)" || sourceFilePath == "VCF (Individuals - Contacts)" || sourceFilePath == "ICS (Individuals - Calendar)")
+                    if (selectedFormat == "EML (Individuals - Thunderbird and Windows Mail)" || selectedFormat == "MSG (Individual - Outlook)" || selectedFormat == "EMLX (Individuals - Apple Mail)" || selectedFormat == "HTML (Individuals)" || selectedFormat == "MHTML (Individuals - Outlook)" || selectedFormat == "VCF (Individuals - Contacts)" || selectedFormat == "ICS (Individuals - Calendar)")
 
                     {
                         foreach (OLMFolderInfo folder in olmfolderInfo)
@@ -761,9 +761,9 @@ namespace NormeVo
                                     {
                                         Invoke((MethodInvoker)delegate
                                         {
-                                            helpLink.Text = "Creating folder....";
-                                            helpLink.Text = "Processing: " + folderpath + ".";
-                                            helpLink.Refresh();
+                                            folderStatusLink.Text = "Creating folder....";
+                                            folderStatusLink.Text = "Processing: " + folderpath + ".";
+                                            folderStatusLink.Refresh();
                                         });
 
                                         exportFileName = folder.FolderPath;
@@ -772,12 +772,12 @@ namespace NormeVo
 
                                         fileList = processingFolder(exportFileName);
 
-                                        var tempPath1 = tempPath + "\\TEMP";
-                                        if (Directory.Exists(tempPath1))
+                                        var tempFolder = tempPath + "\\TEMP";
+                                        if (Directory.Exists(tempFolder))
                                         {
                                             try
                                             {
-                                                DirectoryInfo dir = new DirectoryInfo(tempPath1);
+                                                DirectoryInfo dir = new DirectoryInfo(tempFolder);
                                                 foreach (FileInfo file in dir.GetFiles())
                                                 {
                                                     try
@@ -794,7 +794,7 @@ namespace NormeVo
                                             {
 
                                             }
-                                            Directory.Delete(tempPath1);
+                                            Directory.Delete(tempFolder);
                                         }
 
                                         int i = 0;
@@ -804,18 +804,18 @@ namespace NormeVo
                                             conversionProgress.Maximum = fileList.Count + 2;
                                         });
 
-                                        foreach (ArchiveFileInfo fi1 in fileList)
+                                        foreach (ArchiveFileInfo entry in fileList)
                                         {
                                             MapiMessage message;
                                             try
                                             {
-                                                message = converterEngine.ReadMessage(fi1, fi1.FileName);
+                                                message = olmReader.ReadMessage(entry, entry.FileName);
                                             }
                                             catch
                                             {
                                                 continue;
                                             }
-                                            var subjfileName = Path.GetFileName(fi1.FileName);
+                                            var subjfileName = Path.GetFileName(entry.FileName);
 
                                             var subjfileExtension = Path.GetExtension(subjfileName);
                                             if (!string.IsNullOrEmpty(subjfileExtension))
@@ -846,7 +846,7 @@ namespace NormeVo
 
                                             if (dateRangeCheck.Checked)
                                             {
-                                                if (checkMessageDateBetweenDates(message.DeliveryTime, dateTimePicker1.Value, fromPicker.Value))
+                                                if (checkMessageDateBetweenDates(message.DeliveryTime, toPicker.Value, fromPicker.Value))
                                                 {
                                                     skipdatemsg = false;
                                                 }
@@ -858,49 +858,49 @@ namespace NormeVo
 
                                             if (!skipdatemsg)
                                             {
-                                                if (sourceFilePath == "EML (Individuals - Thunderbird and Windows Mail)")
+                                                if (selectedFormat == "EML (Individuals - Thunderbird and Windows Mail)")
                                                 {
 
                                                     message.Save(destin + @"\" + subjfileName + StringTable.LocalizedText.GetString(14480) + i + ".eml", SaveOptions.DefaultEml);
                                                     i++;
                                                 }
-                                                else if (sourceFilePath == "MSG (Individual - Outlook)")
+                                                else if (selectedFormat == "MSG (Individual - Outlook)")
                                                 {
 
                                                     message.Save(destin + @"\" + subjfileName + StringTable.LocalizedText.GetString(14480) + i + StringTable.LocalizedText.GetString(22352));
                                                     i++;
                                                 }
-                                                else if (sourceFilePath == "EMLX (Individuals - Apple Mail)")
+                                                else if (selectedFormat == "EMLX (Individuals - Apple Mail)")
                                                 {
                                                     message.Save(destin + @"\" + subjfileName + StringTable.LocalizedText.GetString(14480) + i + StringTable.LocalizedText.GetString(22364), SaveOptions.CreateSaveOptions(MailMessageSaveType.EmlxFormat));
                                                     i++;
                                                 }
-                                                else if (sourceFilePath == "HTML (Individuals)")
+                                                else if (selectedFormat == "HTML (Individuals)")
                                                 {
                                                     message.Save(destin + @"\" + subjfileName + StringTable.LocalizedText.GetString(14480) + i + StringTable.LocalizedText.GetString(22378), SaveOptions.CreateSaveOptions(MailMessageSaveType.HtmlFormat));
                                                     i++;
                                                 }
-                                                else if (sourceFilePath == "MHTML (Individuals - Outlook)")
+                                                else if (selectedFormat == "MHTML (Individuals - Outlook)")
                                                 {
                                                     message.Save(destin + @"\" + subjfileName + StringTable.LocalizedText.GetString(14480) + i + StringTable.LocalizedText.GetString(22392), SaveOptions.CreateSaveOptions(MailMessageSaveType.MHtmlFormat));
                                                     i++;
                                                 }
-                                                else if (sourceFilePath == "VCF (Individuals - Contacts)")
+                                                else if (selectedFormat == "VCF (Individuals - Contacts)")
                                                 {
                                                     if (message.MessageClass.ToLower().Contains("contact"))
                                                     {
-                                                        MapiContact message1 = (MapiContact)message.ToMapiMessageItem();
-                                                        message1.Save(destin + @"\" + subjfileName + StringTable.LocalizedText.GetString(14480) + i + StringTable.LocalizedText.GetString(22408), ContactSaveFormat.VCard);
+                                                        MapiContact contact = (MapiContact)message.ToMapiMessageItem();
+                                                        contact.Save(destin + @"\" + subjfileName + StringTable.LocalizedText.GetString(14480) + i + StringTable.LocalizedText.GetString(22408), ContactSaveFormat.VCard);
                                                     }
                                                     i++;
                                                 }
 
-                                                else if (sourceFilePath == "ICS (Individuals - Calendar)")
+                                                else if (selectedFormat == "ICS (Individuals - Calendar)")
                                                 {
                                                     if (message.MessageClass.ToLower().Contains("appointment"))
                                                     {
-                                                        MapiCalendar message1 = (MapiCalendar)message.ToMapiMessageItem();
-                                                        message1.Save(destin + @"\" + subjfileName + StringTable.LocalizedText.GetString(14480) + i + StringTable.LocalizedText.GetString(22420), AppointmentSaveFormat.Ics);
+                                                        MapiCalendar appointment = (MapiCalendar)message.ToMapiMessageItem();
+                                                        appointment.Save(destin + @"\" + subjfileName + StringTable.LocalizedText.GetString(14480) + i + StringTable.LocalizedText.GetString(22420), AppointmentSaveFormat.Ics);
                                                     }
                                                     i++;
                                                 }
@@ -921,8 +921,8 @@ namespace NormeVo
                                     }
                                     try
                                     {
-                                        var files1 = Directory.GetFiles(destin, "*.eml*", SearchOption.AllDirectories).Length;
-                                        if (files1 == 0)
+                                        var emlFileCount = Directory.GetFiles(destin, "*.eml*", SearchOption.AllDirectories).Length;
+                                        if (emlFileCount == 0)
                                         {
                                             if (Directory.Exists(destin))
                                             {
@@ -943,15 +943,15 @@ namespace NormeVo
                         }
                     }
 
-                    if (sourceFilePath == "MBOX(.mbox) – Apple Mail")
+                    if (selectedFormat == "MBOX(.mbox) – Apple Mail")
                     {
                         string mboxdestination = outputFolderPath + @"\" + @"MBOX.mbox";
 
-                        MboxrdStorageWriter w = null;
+                        MboxrdStorageWriter writer = null;
 
-                        if (overwriteCheck.Checked)
+                        if (singleMboxCheck.Checked)
                         {
-                            w = new MboxrdStorageWriter(mboxdestination, false);
+                            writer = new MboxrdStorageWriter(mboxdestination, false);
                         }
 
                         foreach (OLMFolderInfo folder in olmfolderInfo)
@@ -961,25 +961,25 @@ namespace NormeVo
                                 try
                                 {
                                     var folderpath = folder.FolderTreePath;
-                                    var destin1 = outputFolderPath + @"\" + folderpath;
-                                    System.IO.Directory.CreateDirectory(destin1);
+                                    var destin = outputFolderPath + @"\" + folderpath;
+                                    System.IO.Directory.CreateDirectory(destin);
 
-                                    var fol = new DirectoryInfo(destin1).Name;
+                                    var folderName = new DirectoryInfo(destin).Name;
 
-                                    mboxdestination = destin1 + @"\" + fol + @".mbox";
+                                    mboxdestination = destin + @"\" + folderName + @".mbox";
 
-                                    if (!overwriteCheck.Checked)
+                                    if (!singleMboxCheck.Checked)
                                     {
-                                        w = new MboxrdStorageWriter(mboxdestination, false);
+                                        writer = new MboxrdStorageWriter(mboxdestination, false);
                                     }
 
                                     try
                                     {
                                         Invoke((MethodInvoker)delegate
                                         {
-                                            helpLink.Text = "Creating folder....";
-                                            helpLink.Text = "Processing: " + folderpath + ".";
-                                            helpLink.Refresh();
+                                            folderStatusLink.Text = "Creating folder....";
+                                            folderStatusLink.Text = "Processing: " + folderpath + ".";
+                                            folderStatusLink.Refresh();
                                         });
 
                                         exportFileName = folder.FolderPath;
@@ -988,12 +988,12 @@ namespace NormeVo
 
                                         fileList = processingFolder(exportFileName);
 
-                                        var tempPath1 = tempPath + "\\TEMP";
-                                        if (Directory.Exists(tempPath1))
+                                        var tempFolder = tempPath + "\\TEMP";
+                                        if (Directory.Exists(tempFolder))
                                         {
                                             try
                                             {
-                                                DirectoryInfo dir = new DirectoryInfo(tempPath1);
+                                                DirectoryInfo dir = new DirectoryInfo(tempFolder);
                                                 foreach (FileInfo file in dir.GetFiles())
                                                 {
                                                     try
@@ -1010,7 +1010,7 @@ namespace NormeVo
                                             {
 
                                             }
-                                            Directory.Delete(tempPath1);
+                                            Directory.Delete(tempFolder);
                                         }
 
                                         int i = 0;
@@ -1020,12 +1020,12 @@ namespace NormeVo
                                             conversionProgress.Maximum = fileList.Count + 2;
                                         });
 
-                                        foreach (ArchiveFileInfo fi1 in fileList)
+                                        foreach (ArchiveFileInfo entry in fileList)
                                         {
                                             MapiMessage message;
                                             try
                                             {
-                                                message = converterEngine.ReadMessage(fi1, fi1.FileName);
+                                                message = olmReader.ReadMessage(entry, entry.FileName);
                                             }
                                             catch
                                             {
@@ -1046,7 +1046,7 @@ namespace NormeVo
 
                                                 if (dateRangeCheck.Checked)
                                                 {
-                                                    if (checkMessageDateBetweenDates(message.DeliveryTime, dateTimePicker1.Value, fromPicker.Value))
+                                                    if (checkMessageDateBetweenDates(message.DeliveryTime, toPicker.Value, fromPicker.Value))
                                                     {
                                                         skipdatemsg = false;
                                                     }
@@ -1063,7 +1063,7 @@ namespace NormeVo
 
 
                                                     var msg = MailMessage.Load(tempEMLpath);
-                                                    w.WriteMessage(msg);
+                                                    writer.WriteMessage(msg);
 
                                                     File.Delete(tempEMLpath);
                                                 }
@@ -1089,9 +1089,9 @@ namespace NormeVo
 
                                     }
 
-                                    if (!overwriteCheck.Checked)
+                                    if (!singleMboxCheck.Checked)
                                     {
-                                        w.Dispose();
+                                        writer.Dispose();
                                     }
                                 }
                                 catch
@@ -1101,9 +1101,9 @@ namespace NormeVo
                             }
                         }
 
-                        if (overwriteCheck.Checked)
+                        if (singleMboxCheck.Checked)
                         {
-                            w.Dispose();
+                            writer.Dispose();
                         }
                     }
 
@@ -1114,7 +1114,7 @@ namespace NormeVo
                         filterGroup.Enabled = true;
                         optionsGroup.Enabled = true;
                         conversionProgress.Value = 0;
-                        helpLink.Text = "";
+                        folderStatusLink.Text = "";
                         loadingPanel.Visible = false;
                         loadingCircle.Active = false;
                         Process.Start(outputFolderPath);

@@ -18,7 +18,7 @@ namespace NormeVo
         /// </summary>
         private System.ComponentModel.IContainer components;
 
-        private TextBox sourceTextBox;
+        private TextBox outputFolderTextBox;
 
         private GroupBox optionsGroup;
 
@@ -38,7 +38,7 @@ namespace NormeVo
 
         private System.Windows.Forms.FolderBrowserDialog folderDialog;
 
-        private LinkLabel helpLink;
+        private LinkLabel folderStatusLink;
 
         private TreeView folderTree;
 
@@ -50,37 +50,37 @@ namespace NormeVo
 
         private RadioButton pstRadio;
 
-        private RadioButton olmRadio;
+        private RadioButton notesRadio;
 
         private RadioButton emlRadio;
 
         private RadioButton msgRadio;
 
-        private RadioButton mboxRadio;
+        private RadioButton emlxRadio;
 
-        private RadioButton vcfRadio;
+        private RadioButton htmlRadio;
 
         private LinkLabel supportLink;
 
-        private RadioButton separateRadio;
+        private RadioButton mhtmlRadio;
 
-        private RadioButton mergeRadio;
+        private RadioButton vcfRadio;
 
         private CheckBox includeSubfoldersCheck;
 
-        private Label formatLabel;
+        private Label fileSizeLabel;
 
         private GroupBox filterGroup;
 
         private Label dateLabel;
 
-        private ComboBox formatCombo;
+        private ComboBox fileSizeCombo;
 
-        private CheckBox overwriteCheck;
+        private CheckBox singleMboxCheck;
 
         private GroupBox advancedGroup;
 
-        private RadioButton allFoldersRadio;
+        private RadioButton icsRadio;
 
         private Panel loadingPanel;
 
@@ -98,11 +98,11 @@ namespace NormeVo
 
         private DateTimePicker fromPicker;
 
-        private DateTimePicker dateTimePicker1;
+        private DateTimePicker toPicker;
 
-        private RadioButton attachmentsRadio;
+        private RadioButton mboxRadio;
 
-        private string sourceFilePath;
+        private string selectedFormat;
 
         private string outputFolderPath;
 
@@ -143,7 +143,7 @@ namespace NormeVo
         /// </summary>
         private System.IO.StreamWriter logWriter;
 
-        private ConversionWorker converterEngine;
+        private ConversionWorker olmReader;
 
         private bool isConverting;
 

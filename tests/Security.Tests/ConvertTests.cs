@@ -103,7 +103,7 @@ namespace Security.Tests
             {
                 ((CheckBox)Get(dialog, "dateRangeCheck")).Checked = true;
                 ((DateTimePicker)Get(dialog, "fromPicker")).Value = new DateTime(2024, 1, 1);
-                ((DateTimePicker)Get(dialog, "dateTimePicker1")).Value = new DateTime(2024, 12, 31);
+                ((DateTimePicker)Get(dialog, "toPicker")).Value = new DateTime(2024, 12, 31);
             });
             string written = ReadAll(output, "*.eml");
             Assert.Contains("Quarterly report", written);
