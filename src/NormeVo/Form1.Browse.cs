@@ -535,10 +535,8 @@ namespace NormeVo
 
             }
 
-            // This empty list is replaced on the next line. fileinfo always returns a new list,
-            // which is empty when no entry matches currentFolderPath.
-            archiveFiles = new List<ArchiveFileInfo>();
-
+            // fileinfo always returns a new list, which is empty when no entry matches
+            // currentFolderPath.
             // currentFolderPath is a field that OnFolderSelected sets just before it starts this
             // worker. A second selection made while the worker runs can change it mid-load.
             archiveFiles = fileinfo(currentFolderPath);
@@ -562,7 +560,7 @@ namespace NormeVo
                 thirdColumn.Text = "Subject ";
             }
 
-            string path = extractionPath + "\\Winmail" + "";
+            string path = extractionPath + "\\Winmail";
 
             if (Directory.Exists(path))
             {
@@ -591,11 +589,7 @@ namespace NormeVo
 
             foreach (ArchiveFileInfo archiveEntry in archiveFiles)
             {
-                MethodInvoker action1 = null;
-                string senderText = "";
-
                 clsMessageHeader objMessageHeader = new clsMessageHeader();
-                bool isRead = false;
 
                 // This is called once per archive entry, so the load time grows with the number of
                 // messages in the folder. An entry that cannot be read is left out of the list.
@@ -615,9 +609,9 @@ namespace NormeVo
                 {
                     objMessageHeader.Att = true;
                 }
-                objMessageHeader.isRead = isRead;
+                objMessageHeader.isRead = false;
 
-                senderText = msg.SenderName;
+                string senderText = msg.SenderName;
                 // A null or empty address leaves senderText as the bare SenderName.
                 if (msg.SenderEmailAddress != "" && msg.SenderEmailAddress != null)
                 {
@@ -635,7 +629,7 @@ namespace NormeVo
 
                 if (folderTree.InvokeRequired)
                 {
-                    folderTree.Invoke(action1 = delegate { statusLabel.Text = objMessageHeader.szSubject; });
+                    folderTree.Invoke((MethodInvoker)delegate { statusLabel.Text = objMessageHeader.szSubject; });
                 }
                 else
                 {
@@ -688,19 +682,18 @@ namespace NormeVo
                 {
                     isSelectionPending = false;
                     TreeNode node = folderTree.SelectedNode;
-                    string flderPath = "";
                     currentFolderPath = "";
-                    flderPath = node.FullPath;
+                    string folderPath = node.FullPath;
                     // Two Replace calls strip the archive path, first with its trailing separator,
                     // then without. The remainder is matched exactly against each FolderTreePath.
-                    flderPath = flderPath.Replace(archivePath + "\\", "");
-                    flderPath = flderPath.Replace(archivePath, "");
-                    if (!string.IsNullOrEmpty(flderPath))
+                    folderPath = folderPath.Replace(archivePath + "\\", "");
+                    folderPath = folderPath.Replace(archivePath, "");
+                    if (!string.IsNullOrEmpty(folderPath))
                     {
                         foreach (OLMFolderInfo folder in olmfolderInfo)
                         {
                             string treePath = folder.FolderTreePath;
-                            if (flderPath == treePath)
+                            if (folderPath == treePath)
                             {
                                 currentFolderPath = treePath;
                                 break;
@@ -726,7 +719,7 @@ namespace NormeVo
             }
             catch (Exception exx)
             {
-                MessageBox.Show(exx.Message.ToString());
+                MessageBox.Show(exx.Message);
             }
         }
 
@@ -753,12 +746,10 @@ namespace NormeVo
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private string ConvertRtfToHtml(string rtfFile)
+        private string ConvertRtfToHtml(string rtfText)
         {
             MarkupConverter.MarkupConverter1 converter = new MarkupConverter.MarkupConverter1();
-            var html = converter.ConvertRtfToHtml(rtfFile);
-
-            return html;
+            return converter.ConvertRtfToHtml(rtfText);
         }
 
         /// <summary>

@@ -49,7 +49,7 @@ namespace NormeVo
                                     var folderpath = folder.FolderTreePath;
 
                                     AddFolder(folderpath, "");
-                                    currentFolderInfo = GetFolderInfo(folderpath.ToString());
+                                    currentFolderInfo = GetFolderInfo(folderpath);
 
                                     try
                                     {
@@ -62,9 +62,7 @@ namespace NormeVo
 
                                         exportFileName = folder.FolderPath;
 
-                                        List<ArchiveFileInfo> fileList = new List<ArchiveFileInfo>();
-
-                                        fileList = processingFolder(exportFileName);
+                                        List<ArchiveFileInfo> fileList = processingFolder(exportFileName);
 
                                         var tempFolder = tempPath + "\\TEMP";
                                         if (Directory.Exists(tempFolder))
@@ -143,7 +141,7 @@ namespace NormeVo
                                             {
                                                 if (message.Subject != null)
                                                 {
-                                                    statusLabel.Text = "Currently processing... " + i + ". " + message.Subject.ToString() + ".";
+                                                    statusLabel.Text = "Currently processing... " + i + ". " + message.Subject + ".";
                                                 }
                                             });
 
@@ -165,15 +163,14 @@ namespace NormeVo
 
                     if (selectedFormat == "Lotus Notes")
                     {
-                        NotesSession session = new NotesSession() as NotesSession;
+                        NotesSession session = new NotesSession();
                         session.Initialize("");
-                        NotesDbDirectory dbdirectory = null;
                         NotesDatabase mailTemplate = null;
                         NotesDatabase mailDatabase = null;
                         NotesDatabase addressBook = null;
                         NotesDatabase addressBookTemplate = null;
 
-                        dbdirectory = session.GetDbDirectory(""); // Get the Domino data folder directory object
+                        NotesDbDirectory dbdirectory = session.GetDbDirectory(""); // Get the Domino data folder directory object
 
                         // Logic to connect to the person.nsf of the destination folder and create the contacts in the folder
 
@@ -283,7 +280,7 @@ namespace NormeVo
                                 {
                                     var folderpath = folder.FolderTreePath;
 
-                                    var newfolderpath = folderPathConvert(folderpath.ToString());
+                                    var newfolderpath = folderPathConvert(folderpath);
 
                                     if (newfolderpath.Substring(0, 1) == @"\")
                                     {
@@ -303,9 +300,7 @@ namespace NormeVo
 
                                         exportFileName = folder.FolderPath;
 
-                                        List<ArchiveFileInfo> fileList = new List<ArchiveFileInfo>();
-
-                                        fileList = processingFolder(exportFileName);
+                                        List<ArchiveFileInfo> fileList = processingFolder(exportFileName);
 
                                         var tempFolder = tempPath + "\\TEMP";
                                         if (Directory.Exists(tempFolder))
@@ -400,23 +395,19 @@ namespace NormeVo
                                                     {
                                                         try
                                                         {
-                                                            MapiContact mc = new MapiContact();
-
-                                                            mc = (MapiContact)message.ToMapiMessageItem();
+                                                            MapiContact mc = (MapiContact)message.ToMapiMessageItem();
 
                                                             NotesStream stream = session.CreateStream();
-                                                            NotesDocument doc = addressBook.CreateDocument() as NotesDocument;
+                                                            NotesDocument doc = addressBook.CreateDocument();
                                                             doc.ReplaceItemValue("Form", "Person");
                                                             doc.ReplaceItemValue("Type", "Person");
-                                                            NotesMIMEEntity mimeBody = (NotesMIMEEntity)doc.CreateMIMEEntity("Body");
+                                                            NotesMIMEEntity mimeBody = doc.CreateMIMEEntity("Body");
 
                                                             stream.WriteText(body, EOL_TYPE.EOL_PLATFORM);
 
-                                                            MIME_ENCODING contactEnc = default(MIME_ENCODING);
-
                                                             if (bodyContentType == "text/html; charset=\"UTF-8\"")
                                                             {
-                                                                mimeBody.SetContentFromText(stream, bodyContentType, contactEnc);
+                                                                mimeBody.SetContentFromText(stream, bodyContentType, default(MIME_ENCODING));
                                                                 session.ConvertMime = true;
                                                             }
                                                             else
@@ -497,7 +488,7 @@ namespace NormeVo
                                                         try
                                                         {
                                                             MapiCalendar appointment = (MapiCalendar)message.ToMapiMessageItem();
-                                                            NotesDocument doc = mailDatabase.CreateDocument() as NotesDocument;
+                                                            NotesDocument doc = mailDatabase.CreateDocument();
                                                             doc.ReplaceItemValue("Form", "Appointment");
 
                                                             try
@@ -513,7 +504,7 @@ namespace NormeVo
 
                                                             try
                                                             {
-                                                                DateTime start_date = Convert.ToDateTime(appointment.StartDate);
+                                                                DateTime start_date = appointment.StartDate;
                                                                 doc.ReplaceItemValue("StartDate", start_date);
                                                                 doc.ReplaceItemValue("StartDateTime", start_date);
                                                                 doc.ReplaceItemValue("PostedStartDate", start_date);
@@ -525,7 +516,7 @@ namespace NormeVo
 
                                                             try
                                                             {
-                                                                DateTime end_date = Convert.ToDateTime(appointment.EndDate);
+                                                                DateTime end_date = appointment.EndDate;
                                                                 doc.ReplaceItemValue("EndDate", end_date);
                                                             }
                                                             catch
@@ -580,9 +571,8 @@ namespace NormeVo
                                                                 doc.ReplaceItemValue("From", message.SenderEmailAddress);
                                                                 doc.ReplaceItemValue("Form", "Appointment");
                                                                 doc.ReplaceItemValue("Location", appointment.Location);
-                                                                var user = session.UserName;
                                                                 doc.ReplaceItemValue("FromUserOrGroup", "CN=");
-                                                                doc.AppendItemValue("FromUserOrGroup", user);
+                                                                doc.AppendItemValue("FromUserOrGroup", session.UserName);
 
                                                                 doc.ReplaceItemValue("Location", appointment.Location);
                                                             }
@@ -654,7 +644,7 @@ namespace NormeVo
                                                     }
 
                                                     NotesStream stream = session.CreateStream();
-                                                    NotesDocument doc = mailDatabase.CreateDocument() as NotesDocument;
+                                                    NotesDocument doc = mailDatabase.CreateDocument();
 
                                                     doc.ReplaceItemValue("Form", "Memo");
                                                     NotesMIMEEntity mimeBody = doc.CreateMIMEEntity("Body");
@@ -673,11 +663,9 @@ namespace NormeVo
 
                                                     stream.WriteText(body, EOL_TYPE.EOL_PLATFORM);
 
-                                                    MIME_ENCODING messageEnc = default(MIME_ENCODING);
-
                                                     if (bodyContentType == "text/html; charset=\"UTF-8\"")
                                                     {
-                                                        mimeBody.SetContentFromText(stream, bodyContentType, messageEnc);
+                                                        mimeBody.SetContentFromText(stream, bodyContentType, default(MIME_ENCODING));
                                                         session.ConvertMime = true;
                                                     }
                                                     else
@@ -720,7 +708,7 @@ namespace NormeVo
                                             {
                                                 if (message.Subject != null)
                                                 {
-                                                    statusLabel.Text = "Currently processing... " + i + ". " + message.Subject.ToString() + ".";
+                                                    statusLabel.Text = "Currently processing... " + i + ". " + message.Subject + ".";
                                                 }
                                             });
 
@@ -768,9 +756,7 @@ namespace NormeVo
 
                                         exportFileName = folder.FolderPath;
 
-                                        List<ArchiveFileInfo> fileList = new List<ArchiveFileInfo>();
-
-                                        fileList = processingFolder(exportFileName);
+                                        List<ArchiveFileInfo> fileList = processingFolder(exportFileName);
 
                                         var tempFolder = tempPath + "\\TEMP";
                                         if (Directory.Exists(tempFolder))
@@ -910,7 +896,7 @@ namespace NormeVo
                                             {
                                                 if (message.Subject != null)
                                                 {
-                                                    statusLabel.Text = "Currently processing... " + i + ". " + message.Subject.ToString() + ".";
+                                                    statusLabel.Text = "Currently processing... " + i + ". " + message.Subject + ".";
                                                 }
                                             });
                                         }
@@ -984,9 +970,7 @@ namespace NormeVo
 
                                         exportFileName = folder.FolderPath;
 
-                                        List<ArchiveFileInfo> fileList = new List<ArchiveFileInfo>();
-
-                                        fileList = processingFolder(exportFileName);
+                                        List<ArchiveFileInfo> fileList = processingFolder(exportFileName);
 
                                         var tempFolder = tempPath + "\\TEMP";
                                         if (Directory.Exists(tempFolder))
@@ -1074,7 +1058,7 @@ namespace NormeVo
                                                 {
                                                     if (message.Subject != null)
                                                     {
-                                                        statusLabel.Text = "Currently processing... " + i + ". " + message.Subject.ToString() + ".";
+                                                        statusLabel.Text = "Currently processing... " + i + ". " + message.Subject + ".";
                                                     }
                                                 });
                                             }
