@@ -378,7 +378,6 @@ namespace NormeVo
         {
             try
             {
-                // Memory Fix
                 if (archiveExtractor != null)
                 {
                     // Releases the inner tar extractor from a previous load, so that a load that
@@ -396,10 +395,10 @@ namespace NormeVo
                 {
                     try
                     {
-                        DirectoryInfo downloadedMessageInfo = new DirectoryInfo(extractionPath);
+                        DirectoryInfo extractionFolder = new DirectoryInfo(extractionPath);
                         // Leftovers from an earlier archive are removed so stale files are not
                         // mixed in. A failed delete is ignored and extraction overwrites in place.
-                        RecursiveDelete(downloadedMessageInfo);
+                        RecursiveDelete(extractionFolder);
                     }
                     catch { }
                 }
@@ -502,7 +501,6 @@ namespace NormeVo
                             // The folder is the path with "\name" removed. For example,
                             // "Local\Inbox\m.xml" gives "Local\Inbox".
                             file.FolderPath = file.FullFilePath.Replace(@"\" + filename, "");
-                            // Correct
                             if (file.FolderPath == filename)
                             {
                                 // An entry at the archive root has no backslash, so the replace
@@ -567,12 +565,12 @@ namespace NormeVo
         }
 
         /// <summary>
-        /// Builds one node per path segment under treeView, reusing existing nodes. The node key is
+        /// Builds one node per path segment under rootNode, reusing existing nodes. The node key is
         /// the accumulated path with a trailing separator; for example, "Local\Inbox" gives keys
         /// "Local\" and "Local\Inbox\". New nodes start checked and are recorded in folderList.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void AddFolderPathNodes(TreeNode treeView, string path, char pathSeparator, OLMFolderInfo tempFolder)
+        private void AddFolderPathNodes(TreeNode rootNode, string path, char pathSeparator, OLMFolderInfo folder)
         {
             if (folderTree.InvokeRequired)
             {
@@ -590,14 +588,14 @@ namespace NormeVo
                             subPathAgg += subPath + pathSeparator;
                             // The search covers all descendants, so an existing node with the same
                             // accumulated key is reused and no duplicate branch is created.
-                            TreeNode[] nodes = treeView.Nodes.Find(subPathAgg, true);
+                            TreeNode[] nodes = rootNode.Nodes.Find(subPathAgg, true);
                             if (nodes.Length == 0)
                             {
 
                                 if (lastNode == null)
                                 {
                                     int imageIndex = GetImageIndex(subPath, subPath);
-                                    lastNode = treeView.Nodes.Add(subPathAgg, subPath, imageIndex, imageIndex);
+                                    lastNode = rootNode.Nodes.Add(subPathAgg, subPath, imageIndex, imageIndex);
                                     lastNode.Checked = true;
                                     clsFolderList FL = new clsFolderList();
                                     FL.FullPath = lastNode.FullPath;
@@ -626,7 +624,7 @@ namespace NormeVo
                     }
                     // The folder is linked to its deepest node. With an empty path this stays
                     // null.
-                    tempFolder.TreeNode = lastNode;
+                    folder.TreeNode = lastNode;
                 });
             }
             else
@@ -639,14 +637,14 @@ namespace NormeVo
                     if (subPath != "")
                     {
                         subPathAgg += subPath + pathSeparator;
-                        TreeNode[] nodes = treeView.Nodes.Find(subPathAgg, true);
+                        TreeNode[] nodes = rootNode.Nodes.Find(subPathAgg, true);
                         if (nodes.Length == 0)
                         {
 
                             if (lastNode == null)
                             {
                                 int imageIndex = GetImageIndex(subPath, subPath);
-                                lastNode = treeView.Nodes.Add(subPathAgg, subPath, imageIndex, imageIndex);
+                                lastNode = rootNode.Nodes.Add(subPathAgg, subPath, imageIndex, imageIndex);
                                 lastNode.Checked = true;
                                 clsFolderList FL = new clsFolderList();
                                 FL.FullPath = lastNode.FullPath;
@@ -673,7 +671,7 @@ namespace NormeVo
                         else lastNode = nodes[0];
                     }
                 }
-                tempFolder.TreeNode = lastNode;
+                folder.TreeNode = lastNode;
             }
         }
 
