@@ -1,6 +1,7 @@
 namespace NormeVo
 {
     using System.Drawing;
+    using System.IO;
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
@@ -24,7 +25,7 @@ namespace NormeVo
                 flags++;
             }
             // FILE_ATTRIBUTE_NORMAL is the attribute the shell uses for the lookup.
-            Shell32.SHGetFileInfo(name, 0x80, ref psfi, (uint) Marshal.SizeOf(psfi), flags);
+            Shell32.SHGetFileInfo(name, (uint) FileAttributes.Normal, ref psfi, (uint) Marshal.SizeOf(psfi), flags);
             // FromHandle does not own the handle, so a clone is kept before the handle is
             // destroyed.
             Icon icon = (Icon) Icon.FromHandle(psfi.hIcon).Clone();
@@ -47,7 +48,7 @@ namespace NormeVo
             }
             Shell32.SHFILEINFO psfi = new Shell32.SHFILEINFO();
             // With no path, FILE_ATTRIBUTE_DIRECTORY yields the generic folder icon.
-            Shell32.SHGetFileInfo(null, 0x10, ref psfi, (uint) Marshal.SizeOf(psfi), flags);
+            Shell32.SHGetFileInfo(null, (uint) FileAttributes.Directory, ref psfi, (uint) Marshal.SizeOf(psfi), flags);
             Icon icon = (Icon) Icon.FromHandle(psfi.hIcon).Clone();
             User32.DestroyIcon(psfi.hIcon);
             return icon;
