@@ -748,7 +748,7 @@ namespace NormeVo
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string ConvertRtfToHtml(string rtfText)
         {
-            MarkupConverter.MarkupConverter1 converter = new MarkupConverter.MarkupConverter1();
+            MarkupConverter.MarkupConverter converter = new MarkupConverter.MarkupConverter();
             return converter.ConvertRtfToHtml(rtfText);
         }
 

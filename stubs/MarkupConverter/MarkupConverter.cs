@@ -2,7 +2,7 @@
 // the RtfPipe package.
 namespace MarkupConverter
 {
-    public class MarkupConverter1
+    public class MarkupConverter
     {
         public string ConvertRtfToHtml(string rtfText)
         {
