@@ -166,7 +166,7 @@ namespace NormeVo
             // Only the children of the root are cleared, so switching category keeps the archive
             // node and rebuilds beneath it.
             folderTree.Nodes[0].Nodes.Clear();
-            char Character = '\\';
+            char separator = '\\';
 
             foreach (clsFolderList folderItem in folderList)
             {
@@ -188,14 +188,14 @@ namespace NormeVo
 
                         // The path is split on backslashes. Empty segments from leading, trailing
                         // or doubled separators are skipped.
-                        foreach (string Node in folderPath.Split(Character))
+                        foreach (string Node in folderPath.Split(separator))
                         {
                             if (Node != "")
                             {
                                 // The node key is the cumulative path with a trailing backslash.
                                 // For "Inbox\Work" the keys are "Inbox\" and then "Inbox\Work\",
                                 // so identical folder names under different parents stay distinct.
-                                childNode = childNode + Node + Character;
+                                childNode = childNode + Node + separator;
                                 int ImageIndex = GetImageIndex(Node, folderItem.type);
                                 // The search is recursive from the tree root, so a folder already
                                 // added by an earlier folderList item is reused rather than
@@ -236,11 +236,11 @@ namespace NormeVo
 
                             folderPath = folderPath.Replace(folderTree.Nodes[0].Text, "");
 
-                            foreach (string Node in folderPath.Split(Character))
+                            foreach (string Node in folderPath.Split(separator))
                             {
                                 if (Node != "")
                                 {
-                                    childNode = childNode + Node + Character;
+                                    childNode = childNode + Node + separator;
                                     int ImageIndex = GetImageIndex(Node, folderItem.type);
                                     TreeNode[] nodes = folderTree.Nodes.Find(childNode, true);
                                     if (nodes.Length == 0)
@@ -279,11 +279,11 @@ namespace NormeVo
                         {
                             folderPath = folderPath.Replace(folderTree.Nodes[0].Text, "");
 
-                            foreach (string Node in folderPath.Split(Character))
+                            foreach (string Node in folderPath.Split(separator))
                             {
                                 if (Node != "")
                                 {
-                                    childNode = childNode + Node + Character;
+                                    childNode = childNode + Node + separator;
                                     int ImageIndex = GetImageIndex(Node, folderItem.type);
                                     TreeNode[] nodes = folderTree.Nodes.Find(childNode, true);
                                     if (nodes.Length == 0)
@@ -319,11 +319,11 @@ namespace NormeVo
                         {
                             folderPath = folderPath.Replace(folderTree.Nodes[0].Text, "");
 
-                            foreach (string Node in folderPath.Split(Character))
+                            foreach (string Node in folderPath.Split(separator))
                             {
                                 if (Node != "")
                                 {
-                                    childNode = childNode + Node + Character;
+                                    childNode = childNode + Node + separator;
                                     int ImageIndex = GetImageIndex(Node, folderItem.type);
                                     TreeNode[] nodes = folderTree.Nodes.Find(childNode, true);
                                     if (nodes.Length == 0)
@@ -359,11 +359,11 @@ namespace NormeVo
                         {
                             folderPath = folderPath.Replace(folderTree.Nodes[0].Text, "");
 
-                            foreach (string Node in folderPath.Split(Character))
+                            foreach (string Node in folderPath.Split(separator))
                             {
                                 if (Node != "")
                                 {
-                                    childNode = childNode + Node + Character;
+                                    childNode = childNode + Node + separator;
                                     int ImageIndex = GetImageIndex(Node, folderItem.type);
                                     TreeNode[] nodes = folderTree.Nodes.Find(childNode, true);
                                     if (nodes.Length == 0)
@@ -400,11 +400,11 @@ namespace NormeVo
                         {
                             folderPath = folderPath.Replace(folderTree.Nodes[0].Text, "");
 
-                            foreach (string Node in folderPath.Split(Character))
+                            foreach (string Node in folderPath.Split(separator))
                             {
                                 if (Node != "")
                                 {
-                                    childNode = childNode + Node + Character;
+                                    childNode = childNode + Node + separator;
                                     int ImageIndex = GetImageIndex(Node, folderItem.type);
                                     TreeNode[] nodes = folderTree.Nodes.Find(childNode, true);
                                     if (nodes.Length == 0)
@@ -444,34 +444,34 @@ namespace NormeVo
             {
                 case 0:
                     BuildFolderTree("MailFolder");
-                    statusLabel2.Text = "Mail Folder list";
+                    categoryLabel.Text = "Mail Folder list";
                     break;
                 case 1:
                     BuildFolderTree("contact");
-                    statusLabel2.Text = "Contact list";
+                    categoryLabel.Text = "Contact list";
                     break;
                 case 2:
                     BuildFolderTree("Calendar");
-                    statusLabel2.Text = "Calendar list";
+                    categoryLabel.Text = "Calendar list";
                     break;
                 case 3:
                     BuildFolderTree("journal");
-                    statusLabel2.Text = "Journal list";
+                    categoryLabel.Text = "Journal list";
                     break;
                 case 4:
                     BuildFolderTree("Task");
-                    statusLabel2.Text = "Task list";
+                    categoryLabel.Text = "Task list";
                     break;
                 case 5:
                     BuildFolderTree("note");
-                    statusLabel2.Text = "Note list";
+                    categoryLabel.Text = "Note list";
                     break;
 
                 // Any unexpected index, including -1 for a button not found, falls back to the
                 // mail view.
                 default:
                     BuildFolderTree("MailFolder");
-                    statusLabel2.Text = "Mail Folder list";
+                    categoryLabel.Text = "Mail Folder list";
                     break;
 
             }
@@ -548,16 +548,16 @@ namespace NormeVo
                   new MethodInvoker(
                    delegate ()
                    {
-                       firstColumn.Text = "To/From ";
-                       secondColumn.Text = "Date ";
-                       thirdColumn.Text = "Subject ";
+                       fromColumn.Text = "To/From ";
+                       dateColumn.Text = "Date ";
+                       subjectColumn.Text = "Subject ";
                    }));
             }
             else
             {
-                firstColumn.Text = "To/From ";
-                secondColumn.Text = "Date ";
-                thirdColumn.Text = "Subject ";
+                fromColumn.Text = "To/From ";
+                dateColumn.Text = "Date ";
+                subjectColumn.Text = "Subject ";
             }
 
             string path = extractionPath + "\\Winmail";

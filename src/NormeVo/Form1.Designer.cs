@@ -10,15 +10,15 @@ namespace NormeVo
         private Panel topPanel;
         private Button openButton;
         private Button convertButton;
-        private Label label2;
+        private Label closeLabel;
         private Panel leftPanel;
         private TreeView folderTree;
         private OutlookStyleControls.OutlookBar outlookBar;
         private ImageList folderImageList;
         private BrightIdeasSoftware.ObjectListView messageListView;
-        private BrightIdeasSoftware.OLVColumn firstColumn;
-        private BrightIdeasSoftware.OLVColumn secondColumn;
-        private BrightIdeasSoftware.OLVColumn thirdColumn;
+        private BrightIdeasSoftware.OLVColumn fromColumn;
+        private BrightIdeasSoftware.OLVColumn dateColumn;
+        private BrightIdeasSoftware.OLVColumn subjectColumn;
         private TextBox mailViewBox;
         private ListView fileListView;
         private ImageList smallIconList;
@@ -28,7 +28,7 @@ namespace NormeVo
         private Label loadingLabel;
         private StatusStrip statusStrip;
         private ToolStripStatusLabel statusLabel;
-        private ToolStripStatusLabel statusLabel2;
+        private ToolStripStatusLabel categoryLabel;
         private ToolStripProgressBar progressBar;
 
         /// <summary>
@@ -55,15 +55,15 @@ namespace NormeVo
             this.topPanel = new Panel();
             this.openButton = new Button();
             this.convertButton = new Button();
-            this.label2 = new Label();
+            this.closeLabel = new Label();
             this.leftPanel = new Panel();
             this.folderTree = new TreeView();
             this.outlookBar = new OutlookStyleControls.OutlookBar();
             this.folderImageList = new ImageList(this.components);
             this.messageListView = new BrightIdeasSoftware.ObjectListView();
-            this.firstColumn = new BrightIdeasSoftware.OLVColumn();
-            this.secondColumn = new BrightIdeasSoftware.OLVColumn();
-            this.thirdColumn = new BrightIdeasSoftware.OLVColumn();
+            this.fromColumn = new BrightIdeasSoftware.OLVColumn();
+            this.dateColumn = new BrightIdeasSoftware.OLVColumn();
+            this.subjectColumn = new BrightIdeasSoftware.OLVColumn();
             this.mailViewBox = new TextBox();
             this.fileListView = new ListView();
             this.smallIconList = new ImageList(this.components);
@@ -73,13 +73,13 @@ namespace NormeVo
             this.loadingLabel = new Label();
             this.statusStrip = new StatusStrip();
             this.statusLabel = new ToolStripStatusLabel();
-            this.statusLabel2 = new ToolStripStatusLabel();
+            this.categoryLabel = new ToolStripStatusLabel();
             this.progressBar = new ToolStripProgressBar();
             this.SuspendLayout();
             // topPanel
             this.topPanel.Controls.Add(this.openButton);
             this.topPanel.Controls.Add(this.convertButton);
-            this.topPanel.Controls.Add(this.label2);
+            this.topPanel.Controls.Add(this.closeLabel);
             this.topPanel.Dock = DockStyle.Top;
             this.topPanel.Height = 40;
             this.openButton.Location = new Point(8, 8);
@@ -90,12 +90,12 @@ namespace NormeVo
             this.convertButton.Size = new Size(90, 26);
             this.convertButton.Text = "Convert";
             this.convertButton.Click += new System.EventHandler(this.OnConvertClick);
-            this.label2.Cursor = Cursors.Hand;
-            this.label2.Dock = DockStyle.Right;
-            this.label2.TextAlign = ContentAlignment.MiddleCenter;
-            this.label2.Width = 60;
-            this.label2.Text = "Close";
-            this.label2.Click += new System.EventHandler(this.label2_Click);
+            this.closeLabel.Cursor = Cursors.Hand;
+            this.closeLabel.Dock = DockStyle.Right;
+            this.closeLabel.TextAlign = ContentAlignment.MiddleCenter;
+            this.closeLabel.Width = 60;
+            this.closeLabel.Text = "Close";
+            this.closeLabel.Click += new System.EventHandler(this.closeLabel_Click);
             // leftPanel: the folder tree above the Outlook bar
             this.folderTree.Dock = DockStyle.Fill;
             this.folderTree.HideSelection = false;
@@ -113,16 +113,16 @@ namespace NormeVo
             this.leftPanel.Dock = DockStyle.Left;
             this.leftPanel.Width = 280;
             // messageListView, the shown message and its attachments
-            this.messageListView.Columns.AddRange(new ColumnHeader[] { this.firstColumn, this.secondColumn, this.thirdColumn });
+            this.messageListView.Columns.AddRange(new ColumnHeader[] { this.fromColumn, this.dateColumn, this.subjectColumn });
             this.messageListView.Dock = DockStyle.Top;
             this.messageListView.Height = 220;
             this.messageListView.SelectedIndexChanged += new System.EventHandler(this.OnMessageSelected);
-            this.firstColumn.Text = "To/From";
-            this.firstColumn.Width = 220;
-            this.secondColumn.Text = "Date";
-            this.secondColumn.Width = 140;
-            this.thirdColumn.Text = "Subject";
-            this.thirdColumn.Width = 300;
+            this.fromColumn.Text = "To/From";
+            this.fromColumn.Width = 220;
+            this.dateColumn.Text = "Date";
+            this.dateColumn.Width = 140;
+            this.subjectColumn.Text = "Subject";
+            this.subjectColumn.Width = 300;
             this.mailViewBox.Dock = DockStyle.Fill;
             this.mailViewBox.Multiline = true;
             this.mailViewBox.ReadOnly = true;
@@ -142,7 +142,7 @@ namespace NormeVo
             this.loadingPanel.Size = new Size(380, 62);
             this.loadingPanel.Visible = false;
             // statusStrip
-            this.statusStrip.Items.AddRange(new ToolStripItem[] { this.statusLabel2, this.progressBar, this.statusLabel });
+            this.statusStrip.Items.AddRange(new ToolStripItem[] { this.categoryLabel, this.progressBar, this.statusLabel });
             // Form1
             this.ClientSize = new Size(960, 640);
             this.Controls.Add(this.loadingPanel);

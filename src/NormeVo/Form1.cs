@@ -180,9 +180,9 @@ namespace NormeVo
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void listSetup()
         {
-            firstColumn.AspectName = "szFrom";
-            secondColumn.AspectName = "szDate";
-            thirdColumn.AspectName = "szSubject";
+            fromColumn.AspectName = "szFrom";
+            dateColumn.AspectName = "szDate";
+            subjectColumn.AspectName = "szSubject";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -193,7 +193,7 @@ namespace NormeVo
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void label2_Click(object sender, EventArgs e)
+        private void closeLabel_Click(object sender, EventArgs e)
         {
            
             this.Close();

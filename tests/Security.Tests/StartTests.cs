@@ -22,7 +22,7 @@ namespace Security.Tests
             for (int i = 0; i < expected.Length; i++)
             {
                 ClickBarButton(bar, i);
-                Assert.Equal(expected[i], ((ToolStripStatusLabel)Get(form, "statusLabel2")).Text);
+                Assert.Equal(expected[i], ((ToolStripStatusLabel)Get(form, "categoryLabel")).Text);
             }
         }
 
@@ -35,7 +35,7 @@ namespace Security.Tests
         public void CloseLabelClosesTheMainWindow()
         {
             Form1 form = Start();
-            Call(form, "label2_Click", null, EventArgs.Empty);
+            Call(form, "closeLabel_Click", null, EventArgs.Empty);
             Assert.True(form.IsDisposed);
         }
 
